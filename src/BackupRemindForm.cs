@@ -2,9 +2,8 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
-using GDIControlLib.Controls;
+using PriviZo.Plugin.GDIControlLib.Controls;
 using PriviZo.Framework;
-using PriviZo.Windows;
 using PriviZo.ndUtility;
 
 
@@ -277,7 +276,7 @@ namespace PriviZo.Plugin
             }
             else
             {
-                MessageBox.Show(string.Format(this._dataDataRestore.LanguageService.GetString("Common.Message.NotConnect "), "Android", "Android"),
+                MessageBox.Show(string.Format(this._dataDataRestore.LanguageService.GetString("Common.Message.NotConnect"), "Android", "Android"),
                     this._dataDataRestore.LanguageService.GetString("Common.Message.Info"),
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
             }

@@ -1,9 +1,8 @@
 using System;
 using System.Windows.Forms;
-using PriviZo.Windows;
 using System.Drawing;
 using PriviZo.Framework;
-using GDIControlLib.Skins;
+using PriviZo.Plugin.GDIControlLib.Skins;
 using PriviZo.ndUtilityPlus;
 
 namespace PriviZo.Plugin

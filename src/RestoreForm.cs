@@ -9,9 +9,9 @@ using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
 using PriviZo.Framework;
 using PriviZo.ndUtility;
-using GDIControlLib.Controls;
+using PriviZo.Plugin.GDIControlLib.Controls;
 using System.Resources;
-using GDIControlLib;
+using PriviZo.Plugin.GDIControlLib;
 
 namespace PriviZo.Plugin
 {
@@ -606,7 +606,7 @@ namespace PriviZo.Plugin
                             }
                             if ((k & RestoreKind.CrossVersion) == RestoreKind.CrossVersion)
                             {
-                                t += this.dataRestore.LanguageService.GetString("Backup.Label.CrossVersion ");
+                                t += this.dataRestore.LanguageService.GetString("Backup.Label.CrossVersion");
                             }
                             if (!string.IsNullOrEmpty(t))
                             {
