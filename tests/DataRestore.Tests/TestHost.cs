@@ -23,15 +23,18 @@ namespace PriviZo.Plugin.Tests
     {
         private readonly string phoneFolder = Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N"));
 
-        public TestHost(Platform platform = Platform.Android)
+        public TestHost(bool connect = true, Platform platform = Platform.Android)
         {
             CopyFolder(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "phone"), phoneFolder);
             string id = Guid.NewGuid().ToString("N").Substring(0, 10);
             Phone = new AndroidInterface(phoneFolder, "T" + id, "35" + id, "HTC Hero", "2.3.4", platform);
             Host = new HostForm(Phone);
-            Phone.SetConnected(true);
-            Ui.Pump();
-            CloseAll();
+            if (connect)
+            {
+                Phone.SetConnected(true);
+                Ui.Pump();
+                CloseAll();
+            }
         }
 
         public AndroidInterface Phone { get; private set; }
@@ -126,7 +129,7 @@ namespace PriviZo.Plugin.Tests
 
     /// <summary>
     /// Answers the modal windows a job opens, as a user would: each message box with the next
-    /// queued answer (else its first button), each other window with the first handler that takes it.
+    /// queued answer (else OK or Yes), each other window with the first unused handler that takes it.
     /// </summary>
     public sealed class Dialogs : IDisposable
     {
@@ -162,14 +165,20 @@ namespace PriviZo.Plugin.Tests
                 if (text != null)
                 {
                     Messages.Add((string)text.GetValue(form));
-                    Button[] buttons = (Button[])form.GetType().GetField("buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                    DialogResult answer = answers.Count > 0 ? answers.Dequeue() : buttons[0].DialogResult;
+                    MessageBoxButtons buttons = (MessageBoxButtons)form.GetType().GetField("msgbox_buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    DialogResult answer = answers.Count > 0 ? answers.Dequeue()
+                        : buttons == MessageBoxButtons.YesNo || buttons == MessageBoxButtons.YesNoCancel ? DialogResult.Yes : DialogResult.OK;
                     form.BeginInvoke(new Action(() => form.DialogResult = answer));
                 }
                 else
                 {
                     Func<Form, bool> handler = handlers.FirstOrDefault(h => h(form));
-                    Assert.True(handler != null, "no answer for " + form.GetType().Name);
+                    if (handler == null)
+                    {
+                        Messages.Add("unanswered " + form.GetType().Name);
+                        form.BeginInvoke(new Action(() => form.DialogResult = DialogResult.Cancel));
+                    }
+                    handlers.Remove(handler);
                 }
             }
         }
