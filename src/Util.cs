@@ -21,7 +21,7 @@ namespace PriviZo.Plugin
                 for (int i = 1; i <= strArray.Length; i++)
                 {
                     string str = string.Join(@"\", strArray, 0, i);
-                    if (!Directory.Exists(str))
+                    if (str.Length > 0 && !Directory.Exists(str))
                     {
                         Directory.CreateDirectory(str);
                     }
