@@ -16,11 +16,12 @@ namespace PriviZo.Plugin.GDIControlLib
 
 namespace PriviZo.Plugin.GDIControlLib.Controls
 {
-    /// <summary>A button whose background is the skin image of its mouse state.</summary>
+    /// <summary>A button drawn with the skin image of its mouse state, its image and its text.</summary>
     public class FadeButton : Button
     {
         private Image imageMouseLeave;
         private bool hover;
+        private bool pressed;
 
         public Image ImageMouseDown { get; set; }
         public Image ImageMouseHover { get; set; }
@@ -59,14 +60,36 @@ namespace PriviZo.Plugin.GDIControlLib.Controls
 
         protected override void OnMouseDown(MouseEventArgs e)
         {
+            pressed = true;
             this.BackgroundImage = ImageMouseDown ?? this.BackgroundImage;
             base.OnMouseDown(e);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
         {
+            pressed = false;
             this.BackgroundImage = hover ? (ImageMouseHover ?? imageMouseLeave) : imageMouseLeave;
             base.OnMouseUp(e);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            Rectangle content = this.ClientRectangle;
+            if (this.BackgroundImage != null)
+            {
+                e.Graphics.DrawImage(this.BackgroundImage, content);
+            }
+            else
+            {
+                ControlPaint.DrawButton(e.Graphics, content, pressed ? ButtonState.Pushed : ButtonState.Normal);
+            }
+            if (this.Image != null)
+            {
+                e.Graphics.DrawImage(this.Image, 4, (this.Height - this.Image.Height) / 2);
+                content = new Rectangle(this.Image.Width + 4, 0, this.Width - this.Image.Width - 4, this.Height);
+            }
+            TextRenderer.DrawText(e.Graphics, this.Text, this.Font, content, this.Enabled ? this.ForeColor : SystemColors.GrayText,
+                TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine);
         }
     }
 
