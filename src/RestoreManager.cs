@@ -125,6 +125,7 @@ namespace PriviZo.Plugin
                 Directory.CreateDirectory(info.BackupFolder);
             }
             List<RestoreItem> items = info.RestoreItems.FindAll(i => i.IsCheck && (backup || i.ExcuSuccess));
+            bool anyDone = false;
             string format = this.dataRestore.LanguageService.GetString("AndroidSyncGuide.Message.ExportMainProgress");
             for (int i = 0; i < items.Count && !this.Canel; i++)
             {
@@ -153,10 +154,16 @@ namespace PriviZo.Plugin
                 if (backup)
                 {
                     item.ExcuSuccess = success;
+                    anyDone |= success;
                 }
                 Raise(this.RestoreSubProgress, new ProgressEventArgs { Step = 1, Total = 1, Text = item.Text });
             }
-            if (backup)
+            // A backup is recorded only when at least one item was backed up.
+            if (backup && !anyDone)
+            {
+                Directory.Delete(info.BackupFolder, true);
+            }
+            else if (backup)
             {
                 Common.Serialize(info.BackupFolder + "\\Restore.Info", info);
                 this.BackupInfo.Add(info.BackupFolder);

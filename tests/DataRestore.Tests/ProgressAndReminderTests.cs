@@ -67,6 +67,19 @@ namespace PriviZo.Plugin.Tests
             }
         }
 
+        [Fact]
+        public void ABackupWithThePhoneGoneIsNotRecorded()
+        {
+            using (TestHost host = new TestHost(false))
+            using (Dialogs dialogs = new Dialogs())
+            {
+                Ui.Click(host.DataRestore.ShowBackup(), "btn_Ok");
+                Assert.Contains("The phone was disconnected; the work stops.", dialogs.Messages);
+                Assert.Empty(LocalBackupTests.Backups(host));
+                Assert.Equal("This phone has never been backed up.", Ui.Field<Label>(Connect(host), "lblInfo").Text);
+            }
+        }
+
         private static BackupRemindForm Connect(TestHost host)
         {
             host.Phone.SetConnected(false);
