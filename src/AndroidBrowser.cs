@@ -139,6 +139,7 @@ namespace PriviZo.Plugin
 			DialogResult result = browser.ShowDialog(owner);
 			// The path is returned whatever the result, so callers must check for OK.
 			outPath = browser.path;
+			browser.Dispose();
 			return result;
 		}
 

@@ -380,6 +380,10 @@ namespace PriviZo.Plugin
             catch (Exception)
             {
             }
+            if (android != null)
+            {
+                android.Connect -= new EventHandler(ConnectedEvent);
+            }
         }
 
         private void SetSkin()
@@ -421,6 +425,7 @@ namespace PriviZo.Plugin
 
 
             DialogResult result = form.ShowDialog();
+            form.Dispose();
             return result;
         }
 
@@ -774,6 +779,7 @@ namespace PriviZo.Plugin
             {
                 return;
             }
+            isCancel = false;
             InitSyncManager();
         }
 

@@ -373,6 +373,10 @@ namespace PriviZo.Plugin
             {
                 this.components.Dispose();
             }
+            if (disposing)
+            {
+                this.dataRestore.Android.Connect -= ConnectedEvent;
+            }
             base.Dispose(disposing);
         }
 

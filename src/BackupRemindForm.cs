@@ -296,6 +296,7 @@ namespace PriviZo.Plugin
         {
             this.timer1.Stop();
             this.UpdateConfig();
+            this._dataDataRestore.Android.Connect -= Android_Connect;
             this.Dispose(true);
         }
 

@@ -144,7 +144,7 @@ namespace PriviZo.Plugin
                 {
                     // The main bar also moves within an item: the finished fraction of the current
                     // item is added to the main step before scaling to 0..100.
-                    float step = args.Step / args.Total;
+                    float step = args.Step / (args.Total == 0 ? 1 : args.Total);
                     step = mainProArgs.Step + step;
                     this.pgbMain.Value = 100 * step / (mainProArgs.Total == 0 ? 1 : mainProArgs.Total);
                 }

@@ -130,6 +130,7 @@ namespace PriviZo.Plugin
             form2.BringToFront();
             DialogResult result = form2.ShowDialog(form);
             pwd = form2.GetPassWord();
+            form2.Dispose();
             return result;
         }
 

@@ -631,7 +631,7 @@ namespace PriviZo.Plugin
         
 		private void btnSaveMemo_Click(object sender, EventArgs e)
         {
-            if (this.ndTree.SelectedNode != null)
+            if (this.ndTree.SelectedNode != null && this.ndTree.SelectedNode.Tag is RestoreInfo)
             {
                 RestoreInfo restoreInfo = this.ndTree.SelectedNode.Tag as RestoreInfo;
                 restoreInfo.Memo = this.txtMemo.Text;
@@ -843,8 +843,8 @@ lblInfo.Text = string.Format(this.dataRestore.LanguageService.GetString("Restore
                 return;
             }
             // Folders already listed in manager.BackupInfo are ignored, so adding the same backup
-            // twice adds nothing. Any exception during deserialisation or saving is swallowed, and
-            // no node is added.
+            // twice adds nothing. Any exception during deserialisation or saving shows the
+            // not-a-backup message, and no node is added.
             if (!this.manager.BackupInfo.Contains(path))
             {
                 try
@@ -878,6 +878,10 @@ lblInfo.Text = string.Format(this.dataRestore.LanguageService.GetString("Restore
                 }
                 catch
                 {
+                    MessageBox.Show(this.dataRestore.LanguageService.GetString("iPod.Message.AddFail"),
+                        this.dataRestore.LanguageService.GetString("Common.Message.Info"),
+                        MessageBoxButtons.OK,
+                        MessageBoxIcon.Information);
                 }
             }
         }

@@ -31,7 +31,10 @@ namespace PriviZo.Plugin
             this.adb = application.GetService<IDeviceService>().CurrentDevice as AndroidInterface;
             this.mLanguageService = application.GetService<ILanguageService>();
             this.webBackup = webBackup;
-            this.adb.Connect += new EventHandler(this.adb_Connect);
+            if (this.adb != null)
+            {
+                this.adb.Connect += new EventHandler(this.adb_Connect);
+            }
             this.InitializeComponent();
             this.SetSkin();
             this.DoChangeLanguage();
@@ -61,7 +64,7 @@ namespace PriviZo.Plugin
 
         private void btnBackUp_Click(object sender, EventArgs e)
         {
-            if (!this.IsUserLogin(this.adb.IMEI))
+            if (this.adb == null || !this.IsUserLogin(this.adb.IMEI))
             {
                 MessageBox.Show(this.mLanguageService.GetString("WebBackup.Message.UnLogin"), this.mLanguageService.GetString("Common.Message.Info"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
@@ -111,7 +114,7 @@ namespace PriviZo.Plugin
 
         private void btnRestore_Click(object sender, EventArgs e)
         {
-            if (!this.IsUserLogin(this.adb.IMEI))
+            if (this.adb == null || !this.IsUserLogin(this.adb.IMEI))
             {
                 MessageBox.Show(this.mLanguageService.GetString("WebBackup.Message.UnLogin"), this.mLanguageService.GetString("Common.Message.Info"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
@@ -165,6 +168,10 @@ namespace PriviZo.Plugin
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+            }
+            if (disposing && (this.adb != null))
+            {
+                this.adb.Connect -= new EventHandler(this.adb_Connect);
             }
             base.Dispose(disposing);
         }

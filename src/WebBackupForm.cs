@@ -131,6 +131,7 @@ namespace PriviZo.Plugin
                 {
                     this.frmWebProgerss.Close();
                 }
+                this.adb.Connect -= new EventHandler(ConnectedEvent);
             }
             catch { }
             base.OnFormClosing(e);
@@ -324,7 +325,7 @@ namespace PriviZo.Plugin
                             string url = GetValue(qurey, "url", '&');
                             string zipName = GetValue(qurey, "zipName", '&');
                             string downloadUrl = GetDownloadUrl(baseUrl, url);
-                            string zipFile = Path.Combine(Common.GetPcSuiteTemp(), zipName);
+                            string zipFile = Path.Combine(Common.GetPcSuiteTemp(), Path.GetFileName(zipName.Replace('\\', '/')));
                             string device = GetValue(qurey, "device", '&');
                             bool crossPhone = Convert.ToBoolean(Convert.ToInt32(GetValue(qurey, "crossPhone", '&').Trim()));
                             bool crossVersion = Convert.ToBoolean(Convert.ToInt32(GetValue(qurey, "crossVersion", '&').Trim()));
@@ -761,7 +762,11 @@ namespace PriviZo.Plugin
                         this._languageService.GetString("Common.Message.Info"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }                
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, this._languageService.GetString("Common.Message.Info"),
+                    MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
         }
         public string GetDataName(string fileName)
         {
@@ -881,7 +886,7 @@ namespace PriviZo.Plugin
                 else
                 {
                     strSession = session;
-                    url = WebUrl.backupUrl + "action=create&sessionid={0}&sign={1}+&rand=" + System.DateTime.Now.Ticks;
+                    url = WebUrl.backupUrl + "action=create&sessionid={0}&sign={1}&rand=" + System.DateTime.Now.Ticks;
                 }
 
                 string userName = GetUserNameFromSessionID(strSession);
@@ -904,7 +909,11 @@ namespace PriviZo.Plugin
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(1000);
             }
-            catch { }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, this._languageService.GetString("Common.Message.Info"),
+                    MessageBoxButtons.OK, MessageBoxIcon.Information);
+            }
             finally
             {
                 this.frmWebProgerss.Visible = false;
@@ -1135,7 +1144,7 @@ namespace PriviZo.Plugin
             string infoUrl = this.GetDownloadUrl(baseUrl, downloadUrlInfo);
             string infoFile = this.GetPcFilePath(downloadUrlInfo);
             byte[] infoPage = wc.DownloadData(infoUrl);
-            using (FileStream fs = new FileStream(infoFile, FileMode.OpenOrCreate))
+            using (FileStream fs = new FileStream(infoFile, FileMode.Create))
             {
                 BinaryWriter w = new BinaryWriter(fs);
                 w.Write(infoPage);
@@ -1232,7 +1241,7 @@ namespace PriviZo.Plugin
         {
             string pcFile = Common.GetPcSuiteTemp();
             string[] items = downloadUrl.Split('=');
-            pcFile += items[1];
+            pcFile += Path.GetFileName(items[items.Length > 1 ? 1 : 0].Replace('\\', '/'));
             return pcFile;
         }
 
@@ -1262,18 +1271,22 @@ namespace PriviZo.Plugin
                         strTmpName = myrp.ResponseUri.Segments[myrp.ResponseUri.Segments.Length - 1];
                         file = Common.GetPcSuiteTemp() + strTmpName;
                     }
-                    using (Stream so = new FileStream(file, FileMode.OpenOrCreate))
+                    using (Stream so = new FileStream(file, FileMode.Create))
                     {
                         long totalDownloadedByte = 0;
                         byte[] by = new byte[1024 * 5 + 1];
                         int osize = st.Read(by, 0, (int)by.Length);
-                        while (osize > 0 || totalDownloadedByte < totalBytes)
+                        while (osize > 0)
                         {
                             totalDownloadedByte = osize + totalDownloadedByte;
                             Application.DoEvents();
                             so.Write(by, 0, osize);
                             osize = st.Read(by, 0, Convert.ToInt32((by.Length)));
                             Application.DoEvents();
+                        }
+                        if (totalDownloadedByte < totalBytes)
+                        {
+                            throw new IOException(this._languageService.GetString("WebBackup.Message.DataErr"));
                         }
                     }
                 }

@@ -145,6 +145,9 @@ namespace PriviZo.Plugin.Tests
                 {
                     Ui.Click(restore, "btnSaveMemo");
                     Assert.Equal(new[] { "The memo is saved." }, dialogs.Messages);
+                    Ui.Field<GDITreeView>(restore, "ndTree").Nodes["root"].Checked = true;
+                    Ui.Click(restore, "btnSaveMemo");
+                    Assert.Single(dialogs.Messages);
                 }
                 Assert.Equal("second", Common.Deserialize<RestoreInfo>(LocalBackupTests.Backups(host).Single() + "/Restore.Info").Memo);
             }

@@ -5,6 +5,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using PriviZo.Devices;
 using PriviZo.Host;
@@ -124,6 +126,54 @@ namespace PriviZo.Plugin.Tests
         {
             Server.Dispose();
             Directory.Delete(Store, true);
+        }
+    }
+
+    /// <summary>A web server on a free loopback port that gives each request the same raw reply, then hangs up; it keeps each request's first line.</summary>
+    public sealed class RawServer : IDisposable
+    {
+        private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+
+        public RawServer(string reply)
+        {
+            listener.Start();
+            Root = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            new System.Threading.Thread(() => Serve(Encoding.ASCII.GetBytes(reply))) { IsBackground = true }.Start();
+        }
+
+        public string Root { get; private set; }
+        public List<string> Requests { get; } = new List<string>();
+
+        private void Serve(byte[] reply)
+        {
+            try
+            {
+                while (true)
+                {
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    {
+                        NetworkStream stream = client.GetStream();
+                        string head = string.Empty;
+                        int b;
+                        while (!head.EndsWith("\r\n\r\n") && (b = stream.ReadByte()) >= 0)
+                        {
+                            head += (char)b;
+                        }
+                        Match length = Regex.Match(head, @"Content-Length: (\d+)", RegexOptions.IgnoreCase);
+                        new BinaryReader(stream).ReadBytes(length.Success ? int.Parse(length.Groups[1].Value) : 0);
+                        Requests.Add(head.Substring(0, head.IndexOf('\r')));
+                        stream.Write(reply, 0, reply.Length);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        public void Dispose()
+        {
+            listener.Stop();
         }
     }
 

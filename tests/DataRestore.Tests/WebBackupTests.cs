@@ -2,7 +2,10 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using PriviZo.Devices;
+using PriviZo.Host;
 using PriviZo.ndUtility;
 using Xunit;
 
@@ -61,6 +64,12 @@ namespace PriviZo.Plugin.Tests
                 Assert.Null(Open(host, "btnBackUp"));
                 Assert.Null(Open(host, "btnRestore"));
                 Assert.Equal(new[] { "Please sign in first.", "Please sign in first." }, dialogs.Messages);
+
+                HostApplication noPhone = new HostApplication(host.Host, null, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "strings.txt"));
+                SelectForm select = new SelectForm(noPhone, host.DataRestore);
+                select.Show();
+                Ui.Click(select, "btnBackUp");
+                Assert.Equal(3, dialogs.Messages.Count);
             }
         }
 
@@ -139,6 +148,45 @@ namespace PriviZo.Plugin.Tests
                 Assert.Equal("android", index.Tables["backupinfo"].Rows[0]["device"]);
                 Assert.Equal(host.Phone.Serial, index.Tables["backupinfo"].Rows[0]["serial"]);
                 Assert.Equal("ItemSMS.zip", index.Tables["iteminfo"].Rows.Cast<DataRow>().Single()["file"]);
+            }
+        }
+
+        [Fact]
+        public void UploadSignsWithTheSessionsUserAndReportsAFailure()
+        {
+            using (TestPortal portal = new TestPortal())
+            using (TestHost host = new TestHost())
+            using (RawServer server = new RawServer("HTTP/1.1 200 OK\r\nContent-Length: 2\r\n\r\nOK"))
+            using (Dialogs dialogs = new Dialogs())
+            {
+                WebBackupForm form = WebBackup(host, portal, "abc");
+                string upload = portal.PageLinks(host.Phone.IMEI).Single(l => l.Contains("action=upload"));
+                string session = upload.Substring(upload.IndexOf("sessionid=") + 10);
+                string sign = form.GetSign(form.GetUserNameFromSessionID(session), Ui.Field<string>(form, "encryptKey"));
+                PriviZo.Plugin.Properties.Settings.Default["DataRestore_webBackup_ResBackupService"] = server.Root + "Service/ResBackupService.asmx";
+                form.isShowWebPage = false;
+                Ui.Call(form, "HandleUrl", upload);
+                Assert.Equal(2, server.Requests.Count(r => r.Contains("&sign=" + sign + "&rand=")));
+                Assert.Empty(dialogs.Messages);
+
+                server.Dispose();
+                form.isShowWebPage = false;
+                Ui.Call(form, "HandleUrl", upload);
+                Assert.Single(dialogs.Messages);
+            }
+        }
+
+        [Fact]
+        public void ADownloadCutShortIsReportedInsteadOfAwaitedForever()
+        {
+            using (TestHost host = new TestHost())
+            using (RawServer server = new RawServer("HTTP/1.1 200 OK\r\nContent-Length: 100\r\n\r\nshort"))
+            using (Dialogs dialogs = new Dialogs())
+            using (new System.Threading.Timer(state => Environment.FailFast("the cut-short download never ended"), null, 60000, System.Threading.Timeout.Infinite))
+            {
+                host.Host.SignIn();
+                Ui.Call(Open(host, "btnRestore"), "HandleUrl", server.Root + "Backup.aspx?action=restoreItem&url=Download.ashx?file=x.zip&zipName=x.zip&device=android&crossPhone=1&crossVersion=1");
+                Assert.Equal(new[] { "Restore this backup to the phone?", "The backup data is damaged." }, dialogs.Messages);
             }
         }
 
@@ -229,6 +277,30 @@ namespace PriviZo.Plugin.Tests
                 Assert.Equal("imported sms", File.ReadAllText(host.PhoneFile("/data/sms.xml")));
                 Assert.Equal("imported contacts", File.ReadAllText(host.PhoneFile("/data/contacts.vcf")));
                 Assert.False(Directory.Exists(folder));
+            }
+        }
+
+        [Fact]
+        public void ImportRunsAfterThePhoneWasRepluggedAndThenLetsGoOfThePhone()
+        {
+            using (TestHost host = new TestHost())
+            {
+                string folder = Path.Combine(Path.GetTempPath(), "import-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(folder + "/ItemSMS");
+                File.WriteAllText(folder + "/ItemSMS/sms.xml", "imported sms");
+                Func<Form, bool> replugThenNext = form => form is AndroidImportForm && form.BeginInvoke(new Action(() =>
+                {
+                    host.Phone.SetConnected(false);
+                    host.Phone.SetConnected(true);
+                    Ui.Click(form, "btnNext");
+                })) != null;
+                using (new Dialogs(replugThenNext))
+                {
+                    Assert.Equal(DialogResult.OK, AndroidImportForm.ShowDialog(host.Host.Application, folder));
+                }
+                Assert.Equal("imported sms", File.ReadAllText(host.PhoneFile("/data/sms.xml")));
+                EventHandler listeners = (EventHandler)typeof(AndroidInterface).GetField("Connect", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Phone);
+                Assert.DoesNotContain(listeners.GetInvocationList(), d => d.Target is AndroidImportForm);
             }
         }
 
