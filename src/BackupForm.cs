@@ -15,7 +15,7 @@ namespace PriviZo.Plugin
         private delegate void ConnectDelegate(object sender, EventArgs args);
 
         private RestoreManager restoreManager;
-        private RestoreInfo currentResotre;
+        private RestoreInfo currentRestore;
         private AndroidDataRestore dataRestore = null;
         private IContainer components;
         private Label lblCommBackup;
@@ -165,9 +165,9 @@ namespace PriviZo.Plugin
         {
             // LoadDefault assumes the manager holds at least one RestoreInfo and backs up the
             // first one; an empty list throws here.
-            this.currentResotre = restoreManager.RestoreInfos[0];
-            restoreManager.CurrentRestoreInfo = currentResotre;
-            foreach (RestoreItem item in currentResotre.RestoreItems)
+            this.currentRestore = restoreManager.RestoreInfos[0];
+            restoreManager.CurrentRestoreInfo = currentRestore;
+            foreach (RestoreItem item in currentRestore.RestoreItems)
             {
                 // Under the VERSION_LENOVO channel the "Ring" item is not listed. It is also
                 // unchecked so it still takes no part in the backup, even though the user never
@@ -258,7 +258,7 @@ namespace PriviZo.Plugin
                     SetControlVisible(false);
                     // The memo is copied onto the RestoreInfo before Execute, so the text typed at
                     // click time is what gets used.
-                    this.currentResotre.Memo = this.txtMemo.Text;
+                    this.currentRestore.Memo = this.txtMemo.Text;
                     this.restoreManager.Execute();
                 }
                 finally
@@ -300,10 +300,10 @@ namespace PriviZo.Plugin
                 }
                 if (!flag)
                 {
-                    // The new item joins currentResotre.RestoreItems at once, so Execute picks it
+                    // The new item joins currentRestore.RestoreItems at once, so Execute picks it
                     // up. btnDel removes it through the Tag link set below.
-                    RestoreItem item = new RestoreItem(this.currentResotre);
-                    this.currentResotre.RestoreItems.Add(item);
+                    RestoreItem item = new RestoreItem(this.currentRestore);
+                    this.currentRestore.RestoreItems.Add(item);
                     item.Group = RestoreGroup.Custom;
                     item.IsCheck = true;
                     item.Name = RestoreGroup.Custom.ToString();
@@ -348,7 +348,7 @@ namespace PriviZo.Plugin
                     RestoreItem restoreItem = item.Tag as RestoreItem;
                     // The item is removed from the backup set as well as the view, keeping both in
                     // step.
-                    this.currentResotre.RestoreItems.Remove(restoreItem);
+                    this.currentRestore.RestoreItems.Remove(restoreItem);
                     this.lvwCustom.Items.Remove(item);
                 }
             }

@@ -108,7 +108,7 @@ namespace PriviZo.Plugin
         {
             if (!File.Exists(this._configPath))
             {
-                this.BuidConfigFile();
+                this.BuildConfigFile();
             }
             XmlDocument xmlDoc = new XmlDocument();
             // With no resolver, loading never fetches external DTDs or entities.
@@ -138,7 +138,7 @@ namespace PriviZo.Plugin
                 }
                 catch
                 {
-                    this.BuidConfigFile();
+                    this.BuildConfigFile();
                 }
             }
         }
@@ -147,7 +147,7 @@ namespace PriviZo.Plugin
         /// This overwrites the file with the defaults: remind "yes", an empty lastBackupTime and
         /// dayBefore 7. It then flags the popup to show with the no-backup message.
         /// </summary>
-        private void BuidConfigFile()
+        private void BuildConfigFile()
         {
             XmlDocument xmlDoc = new XmlDocument();
             XmlNode xmlDeclar = xmlDoc.CreateNode(XmlNodeType.XmlDeclaration, "", "");
@@ -159,13 +159,13 @@ namespace PriviZo.Plugin
             XmlElement lastEle = xmlDoc.CreateElement("lastBackupTime");
             lastEle.AppendChild(xmlDoc.CreateTextNode(string.Empty));
 
-            XmlElement daytEle = xmlDoc.CreateElement("dayBefore");
-            daytEle.AppendChild(xmlDoc.CreateTextNode("7"));
+            XmlElement dayEle = xmlDoc.CreateElement("dayBefore");
+            dayEle.AppendChild(xmlDoc.CreateTextNode("7"));
             XmlNode xmlRoot = xmlDoc.CreateNode("element", "backupConfig", "");
             xmlDoc.AppendChild(xmlRoot);
             xmlRoot.AppendChild(remindEle);
             xmlRoot.AppendChild(lastEle);
-            xmlRoot.AppendChild(daytEle);
+            xmlRoot.AppendChild(dayEle);
             xmlDoc.Save(this._configPath);
             this._toShow = true;
             this._newConfig = true;
@@ -231,8 +231,8 @@ namespace PriviZo.Plugin
                 }
                 else
                 {
-                    // When _hyde is set, the form is only hidden, not closed.
-                    if (!this._hyde)
+                    // When _hide is set, the form is only hidden, not closed.
+                    if (!this._hide)
                     {
                         this.Close();
                     }
@@ -266,7 +266,7 @@ namespace PriviZo.Plugin
 
         private void btnBackup_Click(object sender, EventArgs e)
         {
-            this._hyde = true;
+            this._hide = true;
             this._toDisappear = true;
             if (this._dataDataRestore.Android.IsConnected)
             {
@@ -280,7 +280,7 @@ namespace PriviZo.Plugin
                     this._dataDataRestore.LanguageService.GetString("Common.Message.Info"),
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
-            this._hyde = false;
+            this._hide = false;
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
@@ -340,7 +340,7 @@ namespace PriviZo.Plugin
         DateTime _shownTime;
         bool _toShow;
         bool _toDisappear;
-        bool _hyde;
+        bool _hide;
         bool _newConfig;
         AndroidDataRestore _dataDataRestore;
         #endregion

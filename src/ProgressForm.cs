@@ -94,7 +94,7 @@ namespace PriviZo.Plugin
         private void btnCancel_Click(object sender, EventArgs e)
         {
             this.isCancel = true;
-            this.manager.Canel = this.isCancel;
+            this.manager.Cancel = this.isCancel;
         }
         #endregion
 

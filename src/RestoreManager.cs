@@ -57,7 +57,7 @@ namespace PriviZo.Plugin
         public string BackupInfoPath { get; private set; }
 
         /// <summary>Set by the progress window: stop after the current item.</summary>
-        public bool Canel { get; set; }
+        public bool Cancel { get; set; }
 
         /// <summary>Set by the progress window: leave out the current item.</summary>
         public bool IsJump { get; set; }
@@ -115,7 +115,7 @@ namespace PriviZo.Plugin
                 return;
             }
             bool backup = this.actionType == ActionType.Backup;
-            this.Canel = false;
+            this.Cancel = false;
             this.IsJump = false;
             new ProgressForm(this.dataRestore, this).Show(this.owner);
             if (backup)
@@ -127,7 +127,7 @@ namespace PriviZo.Plugin
             List<RestoreItem> items = info.RestoreItems.FindAll(i => i.IsCheck && (backup || i.ExcuSuccess));
             bool anyDone = false;
             string format = this.dataRestore.LanguageService.GetString("AndroidSyncGuide.Message.ExportMainProgress");
-            for (int i = 0; i < items.Count && !this.Canel; i++)
+            for (int i = 0; i < items.Count && !this.Cancel; i++)
             {
                 RestoreItem item = items[i];
                 if (item.Group == RestoreGroup.Custom && item.ItemDetails.Count > 0)
@@ -141,7 +141,7 @@ namespace PriviZo.Plugin
                 {
                     Raise(this.RestoreSubProgress, sub);
                 }
-                if (main.Cancel || this.Canel)
+                if (main.Cancel || this.Cancel)
                 {
                     break;
                 }

@@ -106,7 +106,7 @@ namespace PriviZo.Plugin
             return string.Empty;
         }
 
-        private static string GetQurey(string strUrl)
+        private static string GetQuery(string strUrl)
         {
             string str = string.Empty;
             int startIndex = -1;

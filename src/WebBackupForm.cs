@@ -38,7 +38,7 @@ namespace PriviZo.Plugin
         private string mstrXmlFile = string.Empty;
         private string mstrZipFile = string.Empty;
         
-        private WebProgressForm frmWebProgerss = null;
+        private WebProgressForm frmWebProgress = null;
         internal PriviZo.Plugin.webBackup.ResBackupService resService = new PriviZo.Plugin.webBackup.ResBackupService();
 
         public WebBackupForm(IApplication application, AndroidDataRestore dataWebBackup)
@@ -53,7 +53,7 @@ namespace PriviZo.Plugin
             this.adb.Connect -= new EventHandler(ConnectedEvent);
             this.adb.Connect += new EventHandler(ConnectedEvent);
             this.adb.Initialize();
-            this.frmWebProgerss = new WebProgressForm(dataWebBackup);
+            this.frmWebProgress = new WebProgressForm(dataWebBackup);
             this.isCancel = false;
             this.InitControl();
         }
@@ -127,9 +127,9 @@ namespace PriviZo.Plugin
                 {
                     Directory.Delete(tmpFolder, true);
                 }
-                if (this.frmWebProgerss != null && !this.frmWebProgerss.IsDisposed)
+                if (this.frmWebProgress != null && !this.frmWebProgress.IsDisposed)
                 {
-                    this.frmWebProgerss.Close();
+                    this.frmWebProgress.Close();
                 }
                 this.adb.Connect -= new EventHandler(ConnectedEvent);
             }
@@ -285,18 +285,18 @@ namespace PriviZo.Plugin
         private bool HandleUrl(string strUrl)
         {
             bool handle = false;
-            string qurey = GetQurey(strUrl);
-            if (!string.IsNullOrEmpty(qurey))
+            string query = GetQuery(strUrl);
+            if (!string.IsNullOrEmpty(query))
             {
                 string baseUrl = GetBaseUrl(strUrl);
-                string strAction = GetValue(qurey.TrimStart('?'), "action", '&');
+                string strAction = GetValue(query.TrimStart('?'), "action", '&');
                 switch (strAction)
                 {
                     /*创建备份*/
                     case "create":
                         if (true)
                         {
-                            string url = GetValue(qurey, "url", '&');
+                            string url = GetValue(query, "url", '&');
                             DoCreate();
                             handle = true;
                         }
@@ -309,8 +309,8 @@ namespace PriviZo.Plugin
                             {
                                 return true;
                             }
-                            string url = GetValue(qurey, "url", '&');
-                            string urlInfo = GetValue(qurey, "infourl", '&');
+                            string url = GetValue(query, "url", '&');
+                            string urlInfo = GetValue(query, "infourl", '&');
                             RestoreAll(baseUrl, urlInfo, url);
                             handle = true;
                         }
@@ -322,13 +322,13 @@ namespace PriviZo.Plugin
                             {
                                 return true;
                             }
-                            string url = GetValue(qurey, "url", '&');
-                            string zipName = GetValue(qurey, "zipName", '&');
+                            string url = GetValue(query, "url", '&');
+                            string zipName = GetValue(query, "zipName", '&');
                             string downloadUrl = GetDownloadUrl(baseUrl, url);
                             string zipFile = Path.Combine(Common.GetPcSuiteTemp(), Path.GetFileName(zipName.Replace('\\', '/')));
-                            string device = GetValue(qurey, "device", '&');
-                            bool crossPhone = Convert.ToBoolean(Convert.ToInt32(GetValue(qurey, "crossPhone", '&').Trim()));
-                            bool crossVersion = Convert.ToBoolean(Convert.ToInt32(GetValue(qurey, "crossVersion", '&').Trim()));
+                            string device = GetValue(query, "device", '&');
+                            bool crossPhone = Convert.ToBoolean(Convert.ToInt32(GetValue(query, "crossPhone", '&').Trim()));
+                            bool crossVersion = Convert.ToBoolean(Convert.ToInt32(GetValue(query, "crossVersion", '&').Trim()));
                             DownloadBackupItem(downloadUrl, zipFile, device, crossPhone, crossVersion);
                             handle = true;
                         }
@@ -337,7 +337,7 @@ namespace PriviZo.Plugin
                     case "upload":
                         if (!this.isShowWebPage)
                         {
-                            string sessionid = GetValue(qurey, "sessionid", '&');
+                            string sessionid = GetValue(query, "sessionid", '&');
                             UploadBackFiles(sessionid);
                             this.isShowWebPage = true;
                         }
@@ -346,18 +346,18 @@ namespace PriviZo.Plugin
             }
             return handle;
         }
-        private string GetQurey(string strUrl)
+        private string GetQuery(string strUrl)
         {
-            string qurey = string.Empty;
+            string query = string.Empty;
             int index = -1;
             if (!string.IsNullOrEmpty(strUrl))
             {
                 if ((index = strUrl.IndexOf("?")) != -1)
                 {
-                    qurey = strUrl.Substring(index);
+                    query = strUrl.Substring(index);
                 }
             }
-            return qurey;
+            return query;
         }
         private string GetBaseUrl(string strUrl)
         {
@@ -575,17 +575,17 @@ namespace PriviZo.Plugin
         /// </summary>
         private void InitSyncManager()
         {
-            frmWebProgerss.Show();
-            frmWebProgerss.lblTotalProgress.Text = this._languageService.GetString("FileManager.Label.AllProgress");
-            frmWebProgerss.lblSub.Text = this._languageService.GetString("FileManager.Form.TransmitProgress");
-            frmWebProgerss.pgbSub.Value = 0;
-            frmWebProgerss.pgbMain.Value = 0;
+            frmWebProgress.Show();
+            frmWebProgress.lblTotalProgress.Text = this._languageService.GetString("FileManager.Label.AllProgress");
+            frmWebProgress.lblSub.Text = this._languageService.GetString("FileManager.Form.TransmitProgress");
+            frmWebProgress.pgbSub.Value = 0;
+            frmWebProgress.pgbMain.Value = 0;
             isCancel = false;
             if (lvwDefault.CheckedItems.Count > 0 || lvwDefault.Items.Count > 0)
             {
                 int selectedItemCount = lvwDefault.CheckedItems.Count;
                 int allItemCount = lvwDefault.Items.Count;
-                frmWebProgerss.lblTotalProgress.Text = string.Format(this._languageService.GetString("AndroidSyncGuide.Message.ExportMainProgress"), 0, lvwDefault.CheckedItems.Count + lvwDefault.Items.Count);
+                frmWebProgress.lblTotalProgress.Text = string.Format(this._languageService.GetString("AndroidSyncGuide.Message.ExportMainProgress"), 0, lvwDefault.CheckedItems.Count + lvwDefault.Items.Count);
                 Application.DoEvents();
 
                 tmpFolder = Path.Combine(Common.GetPcSuiteTemp(), DateTime.Now.ToString("yyyyMMddHHmmss") + "\\");
@@ -674,7 +674,7 @@ namespace PriviZo.Plugin
                     UploadBackFiles(string.Empty);
                 }
 
-                this.frmWebProgerss.Visible = false;
+                this.frmWebProgress.Visible = false;
                 UpdateUI(true);
             }
         }
@@ -868,15 +868,15 @@ namespace PriviZo.Plugin
                 string describe2 = this._languageService.GetString("WebBackup.Message.UploadBackData");
                 string strSession = string.Empty;
                 string url = string.Empty;
-                this.frmWebProgerss.pgbMain.Maximum = 2;
-                this.frmWebProgerss.pgbMain.Value = 0;
-                this.frmWebProgerss.pgbSub.Maximum = 100;
-                this.frmWebProgerss.pgbSub.Value = 0;
-                this.frmWebProgerss.lblTotalProgress.Text = string.Format(title, 0, 2);
-                this.frmWebProgerss.lblSub.Text = describe;
+                this.frmWebProgress.pgbMain.Maximum = 2;
+                this.frmWebProgress.pgbMain.Value = 0;
+                this.frmWebProgress.pgbSub.Maximum = 100;
+                this.frmWebProgress.pgbSub.Value = 0;
+                this.frmWebProgress.lblTotalProgress.Text = string.Format(title, 0, 2);
+                this.frmWebProgress.lblSub.Text = describe;
                 this.btn_exit.Enabled = false;
-                this.frmWebProgerss.Visible = true;
-                this.frmWebProgerss.BringToFront();
+                this.frmWebProgress.Visible = true;
+                this.frmWebProgress.BringToFront();
                 Application.DoEvents();
                 if (string.IsNullOrEmpty(session))
                 {//没有的时候才重新生成.
@@ -893,18 +893,18 @@ namespace PriviZo.Plugin
                 string sign = GetSign(userName, encryptKey);
                 url = string.Format(url, strSession, sign);
                 UploadFile(mstrXmlFile, url, null);
-                this.frmWebProgerss.pgbSub.Value = 100;
-                this.frmWebProgerss.pgbMain.Value = 1;
-                this.frmWebProgerss.lblTotalProgress.Text = string.Format(title, 1, 2);
+                this.frmWebProgress.pgbSub.Value = 100;
+                this.frmWebProgress.pgbMain.Value = 1;
+                this.frmWebProgress.lblTotalProgress.Text = string.Format(title, 1, 2);
                 Application.DoEvents();
-                this.frmWebProgerss.pgbSub.Value = 0;
-                this.frmWebProgerss.lblSub.Text = describe2;
+                this.frmWebProgress.pgbSub.Value = 0;
+                this.frmWebProgress.lblSub.Text = describe2;
                 Application.DoEvents();
                 UploadFile(mstrZipFile, url, describe2);
 
-                this.frmWebProgerss.pgbSub.Value = 100;
-                this.frmWebProgerss.pgbMain.Value = 2;
-                this.frmWebProgerss.lblTotalProgress.Text = string.Format(title, 2, 2);
+                this.frmWebProgress.pgbSub.Value = 100;
+                this.frmWebProgress.pgbMain.Value = 2;
+                this.frmWebProgress.lblTotalProgress.Text = string.Format(title, 2, 2);
                 this.btn_exit.Enabled = true;
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(1000);
@@ -916,7 +916,7 @@ namespace PriviZo.Plugin
             }
             finally
             {
-                this.frmWebProgerss.Visible = false;
+                this.frmWebProgress.Visible = false;
                 this.btn_exit.Enabled = true;
                 webContainer.Refresh();
             }
@@ -1164,16 +1164,16 @@ namespace PriviZo.Plugin
                     backupItemInfoTable = result.Tables["iteminfo"];
                     if (Util.GetValue<string>(backupInfoTable.Rows[0]["device"], string.Empty).ToUpper() != "ANDROID")
                     {//如果载入的数据不是安卓备份数据，则判断其中是否包含了支持交叉还原的数据.
-                        int canCorssRestore = 0;
+                        int canCrossRestore = 0;
                         foreach (DataRow item in backupItemInfoTable.Rows)
                         {
                             if (Convert.ToBoolean(Convert.ToInt32(
                                 Util.GetValue<Int32>(item["CrossPhone"], (int)0))))
                             {
-                                canCorssRestore++;
+                                canCrossRestore++;
                             }
                         }
-                        if (canCorssRestore == 0)
+                        if (canCrossRestore == 0)
                         {
                             MessageBox.Show(this._languageService.GetString("WebBackup.Message.NoCrossData"),
                                 this._languageService.GetString("Common.Message.Info"), MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -1183,7 +1183,7 @@ namespace PriviZo.Plugin
                         else
                         {
                             DialogResult drCrossRestore = MessageBox.Show(string.Format(
-                                this._languageService.GetString("WebBackup.Message.HasCrossData"), canCorssRestore),
+                                this._languageService.GetString("WebBackup.Message.HasCrossData"), canCrossRestore),
                                 this._languageService.GetString("Common.Message.Info"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question
                                 , MessageBoxDefaultButton.Button3);
                             if (drCrossRestore == DialogResult.No)
@@ -1206,10 +1206,10 @@ namespace PriviZo.Plugin
                     bool downloadResult = this.DownloadZip(downloadUrlOfQQPhoneBook, downloadFile);
                     if (downloadResult)
                         this.UnzipDownloadFiles(downloadFile);
-                    this.frmWebProgerss.pgbMain.Value = 100;
-                    this.frmWebProgerss.pgbSub.Value = 100;
+                    this.frmWebProgress.pgbMain.Value = 100;
+                    this.frmWebProgress.pgbSub.Value = 100;
                     Application.DoEvents();
-                    this.frmWebProgerss.Visible = false;
+                    this.frmWebProgress.Visible = false;
                     this.btn_exit.Enabled = true;
                     return;
                 }
@@ -1438,8 +1438,8 @@ namespace PriviZo.Plugin
             bool downloadResult = this.DownloadZip(zipUrl, zipFile);
             if (downloadResult)
                 this.UnzipDownloadFile(zipFile);
-            this.frmWebProgerss.pgbMain.Value = 100;
-            this.frmWebProgerss.pgbSub.Value = 100;
+            this.frmWebProgress.pgbMain.Value = 100;
+            this.frmWebProgress.pgbSub.Value = 100;
             Application.DoEvents();
             this.btn_exit.Enabled = true;
             return;
@@ -1448,17 +1448,17 @@ namespace PriviZo.Plugin
         #region 多线程委托
         private void manager_SyncMainProgress(object sender, PriviZo.ndUtilityPlus.ProgressEventArgs e)
         {
-            if (frmWebProgerss.isCancel)
+            if (frmWebProgress.isCancel)
             {
-                frmWebProgerss.isCancel = false;
+                frmWebProgress.isCancel = false;
                 e.Cancel = true;
                 isCancel = true;
             }
-            frmWebProgerss.lblTotalProgress.Text = e.Text;
+            frmWebProgress.lblTotalProgress.Text = e.Text;
             if (e.Total > 0)
             {
-                frmWebProgerss.pgbMain.Maximum = (int)e.Total;
-                frmWebProgerss.pgbMain.Value = e.Step;
+                frmWebProgress.pgbMain.Maximum = (int)e.Total;
+                frmWebProgress.pgbMain.Value = e.Step;
             }
             if (!adb.IsConnected)
             {
@@ -1469,21 +1469,21 @@ namespace PriviZo.Plugin
 
         private void manager_SyncSubProgress(object sender, PriviZo.ndUtilityPlus.ProgressEventArgs e)
         {
-            if (frmWebProgerss.isSkip)
+            if (frmWebProgress.isSkip)
             {
-                frmWebProgerss.isSkip = false;
+                frmWebProgress.isSkip = false;
 
-                frmWebProgerss.lblSub.Text = this._languageService.GetString("AndroidSyncGuide.Message.CancelExport");
+                frmWebProgress.lblSub.Text = this._languageService.GetString("AndroidSyncGuide.Message.CancelExport");
                 e.Cancel = true;
                 return;
             }
 
             e.Cancel = false;
-            frmWebProgerss.lblSub.Text = e.Text;
+            frmWebProgress.lblSub.Text = e.Text;
             if (e.Total > 0)
             {
-                frmWebProgerss.pgbSub.Maximum = (int)e.Total;
-                frmWebProgerss.pgbSub.Value = e.Step;
+                frmWebProgress.pgbSub.Maximum = (int)e.Total;
+                frmWebProgress.pgbSub.Value = e.Step;
             }
         }
 

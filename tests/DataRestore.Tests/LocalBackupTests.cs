@@ -115,7 +115,7 @@ namespace PriviZo.Plugin.Tests
                 custom.Items[1].Checked = false;
                 Ui.Click(form, "btnDel");
                 Assert.Equal(new[] { "/data" }, custom.Items.Cast<ListViewItem>().Select(i => i.Text));
-                RestoreInfo info = Ui.Field<RestoreInfo>(form, "currentResotre");
+                RestoreInfo info = Ui.Field<RestoreInfo>(form, "currentRestore");
                 Assert.Equal(new[] { "/data" }, info.RestoreItems.Where(i => i.Name == "Custom").Select(i => i.ItemDetails[0].MobilePath));
             }
         }
