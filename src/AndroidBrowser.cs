@@ -109,11 +109,11 @@ namespace PriviZo.Plugin
 
 							// Turns the display path into a device path by swapping the root label
 							// for "/" and the tree's backslash separators for "/".
-							string temp = tn.FullPath.Replace(tvPhoneFile.Nodes[0].Text, "/").Replace("\\", "/");
+							string devicePath = tn.FullPath.Replace(tvPhoneFile.Nodes[0].Text, "/").Replace("\\", "/");
 
 							// A placeholder child gives the node an expand glyph. It is cleared
 							// when the node is first expanded and built.
-							if (dataRestore.Android.CheckFileExists(temp))
+							if (dataRestore.Android.CheckFileExists(devicePath))
 								tn.Nodes.Add("opening", "opening", 2, 1);
 						}
 						else

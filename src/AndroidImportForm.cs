@@ -625,9 +625,9 @@ namespace PriviZo.Plugin
                     }
                     //generate restore info items and plugin pairs.
                     #region
-                    string[] folders2 = Directory.GetDirectories(tmpFolder);
+                    string[] itemFolders = Directory.GetDirectories(tmpFolder);
                     string folderName;
-                    foreach (string folder in folders2)
+                    foreach (string folder in itemFolders)
                     {
                         // The name is trimmed a second time so folders that kept their "Item"
                         // prefix after a failed move still map to the same restore kind.
@@ -638,18 +638,18 @@ namespace PriviZo.Plugin
                         switch (folderName)//restoreKind
                         {
                             case "Contact":
-                                foreach (IRestore im in listRestore)
+                                foreach (IRestore restore in listRestore)
                                 {
-                                    if (im.RestoreName == "AddressBook2")
+                                    if (restore.RestoreName == "AddressBook2")
                                     {
-                                        RestoreItem restoreItem = new RestoreItem(restoreInfo, im.RestoreName, im.RestoreText, im.RestoreType, im.RestoreKind);
+                                        RestoreItem restoreItem = new RestoreItem(restoreInfo, restore.RestoreName, restore.RestoreText, restore.RestoreType, restore.RestoreKind);
                                         restoreItem.IsCheck = true;
-                                        restoreItem.RestoreIndex = im.RestoreIndex;
+                                        restoreItem.RestoreIndex = restore.RestoreIndex;
                                         restoreInfo.RestoreItems.Add(restoreItem);
                                         //处理Hashtable
-                                        if (!pairs.ContainsKey(im.RestoreName))
+                                        if (!pairs.ContainsKey(restore.RestoreName))
                                         {
-                                            pairs.Add(im.RestoreName, im);
+                                            pairs.Add(restore.RestoreName, restore);
                                         }
                                         // Only the first plugin with a matching RestoreName is
                                         // used for each folder; the ContainsKey check keeps the
@@ -660,72 +660,72 @@ namespace PriviZo.Plugin
                                 }
                                 break;
                             case "SMS":
-                                foreach (IRestore im in listRestore)
+                                foreach (IRestore restore in listRestore)
                                 {
-                                    if (im.RestoreName == "SMS")
+                                    if (restore.RestoreName == "SMS")
                                     {
-                                        RestoreItem restoreItem = new RestoreItem(restoreInfo, im.RestoreName, im.RestoreText, im.RestoreType, im.RestoreKind);
+                                        RestoreItem restoreItem = new RestoreItem(restoreInfo, restore.RestoreName, restore.RestoreText, restore.RestoreType, restore.RestoreKind);
                                         restoreItem.IsCheck = true;
-                                        restoreItem.RestoreIndex = im.RestoreIndex;
+                                        restoreItem.RestoreIndex = restore.RestoreIndex;
                                         restoreInfo.RestoreItems.Add(restoreItem);
                                         //处理Hashtable
-                                        if (!pairs.ContainsKey(im.RestoreName))
+                                        if (!pairs.ContainsKey(restore.RestoreName))
                                         {
-                                            pairs.Add(im.RestoreName, im);
+                                            pairs.Add(restore.RestoreName, restore);
                                         }
                                         break;
                                     }
                                 }
                                 break;
                             case "CallHistory":
-                                foreach (IRestore im in listRestore)
+                                foreach (IRestore restore in listRestore)
                                 {
-                                    if (im.RestoreName == "CallHistory")
+                                    if (restore.RestoreName == "CallHistory")
                                     {
-                                        RestoreItem restoreItem = new RestoreItem(restoreInfo, im.RestoreName, im.RestoreText, im.RestoreType, im.RestoreKind);
+                                        RestoreItem restoreItem = new RestoreItem(restoreInfo, restore.RestoreName, restore.RestoreText, restore.RestoreType, restore.RestoreKind);
                                         restoreItem.IsCheck = true;
-                                        restoreItem.RestoreIndex = im.RestoreIndex;
+                                        restoreItem.RestoreIndex = restore.RestoreIndex;
                                         restoreInfo.RestoreItems.Add(restoreItem);
                                         //处理Hashtable
-                                        if (!pairs.ContainsKey(im.RestoreName))
+                                        if (!pairs.ContainsKey(restore.RestoreName))
                                         {
-                                            pairs.Add(im.RestoreName, im);
+                                            pairs.Add(restore.RestoreName, restore);
                                         }
                                         break;
                                     }
                                 }
                                 break;
                             case "Calendar":
-                                foreach (IRestore im in listRestore)
+                                foreach (IRestore restore in listRestore)
                                 {
-                                    if (im.RestoreName == "Calendar")
+                                    if (restore.RestoreName == "Calendar")
                                     {
-                                        RestoreItem restoreItem = new RestoreItem(restoreInfo, im.RestoreName, im.RestoreText, im.RestoreType, im.RestoreKind);
+                                        RestoreItem restoreItem = new RestoreItem(restoreInfo, restore.RestoreName, restore.RestoreText, restore.RestoreType, restore.RestoreKind);
                                         restoreItem.IsCheck = true;
-                                        restoreItem.RestoreIndex = im.RestoreIndex;
+                                        restoreItem.RestoreIndex = restore.RestoreIndex;
                                         restoreInfo.RestoreItems.Add(restoreItem);
                                         //处理Hashtable
-                                        if (!pairs.ContainsKey(im.RestoreName))
+                                        if (!pairs.ContainsKey(restore.RestoreName))
                                         {
-                                            pairs.Add(im.RestoreName, im);
+                                            pairs.Add(restore.RestoreName, restore);
                                         }
                                         break;
                                     }
                                 }
                                 break;
                             case "Notes":
-                                foreach (IRestore im in listRestore)
+                                foreach (IRestore restore in listRestore)
                                 {
-                                    if (im.RestoreName == "Notes")
+                                    if (restore.RestoreName == "Notes")
                                     {
-                                        RestoreItem restoreItem = new RestoreItem(restoreInfo, im.RestoreName, im.RestoreText, im.RestoreType, im.RestoreKind);
+                                        RestoreItem restoreItem = new RestoreItem(restoreInfo, restore.RestoreName, restore.RestoreText, restore.RestoreType, restore.RestoreKind);
                                         restoreItem.IsCheck = true;
-                                        restoreItem.RestoreIndex = im.RestoreIndex;
+                                        restoreItem.RestoreIndex = restore.RestoreIndex;
                                         restoreInfo.RestoreItems.Add(restoreItem);
                                         //处理Hashtable
-                                        if (!pairs.ContainsKey(im.RestoreName))
+                                        if (!pairs.ContainsKey(restore.RestoreName))
                                         {
-                                            pairs.Add(im.RestoreName, im);
+                                            pairs.Add(restore.RestoreName, restore);
                                         }
                                         break;
                                     }

@@ -236,20 +236,20 @@ namespace PriviZo.Plugin
         {
             // Any custom folder enables the backup, whether or not it is checked. Default items
             // count only when checked.
-            bool flag = this.lvwCustom.Items.Count > 0;
-            if (!flag)
+            bool hasItem = this.lvwCustom.Items.Count > 0;
+            if (!hasItem)
             {
                 foreach (ListViewItem it in this.lvwDefault.Items)
                 {
                     if (it.Checked)
                     {
-                        flag = true;
+                        hasItem = true;
                         break;
                     }
                 }
             }
 
-            if (flag)
+            if (hasItem)
             {
                 try
                 {
@@ -284,7 +284,7 @@ namespace PriviZo.Plugin
         private void btnAdd_Click(object sender, EventArgs e)
         {
             string path = string.Empty;
-            bool flag = false;
+            bool exists = false;
             DialogResult chooseBackupItem = AndroidBrowser.ShownDialog(this, this.dataRestore, out path);
             if (DialogResult.OK == chooseBackupItem)
             {
@@ -294,11 +294,11 @@ namespace PriviZo.Plugin
                     // case nothing is added and no message is shown.
                     if (this.lvwCustom.Items[i].SubItems[0].Text == path)
                     {
-                        flag = true;
+                        exists = true;
                         break;
                     }
                 }
-                if (!flag)
+                if (!exists)
                 {
                     // The new item joins currentRestore.RestoreItems at once, so Execute picks it
                     // up. btnDel removes it through the Tag link set below.

@@ -94,29 +94,29 @@ namespace PriviZo.Plugin
 				{
 					foreach (AndroidFileInfo file in files)
 					{
-						string tname = string.Empty;
+						string childName = string.Empty;
 						if (FileName.Equals("/"))
 						{
-							tname = string.Format("/{0}", file.Name);
+							childName = string.Format("/{0}", file.Name);
 						}
 						else
 						{
 							// Under "/sdcard" a child "DCIM" becomes "/sdcard/DCIM"; under "/" it
 							// becomes "/DCIM".
-							tname = string.Format("/{0}/{1}", mFileName.TrimStart('/'), file.Name);
+							childName = string.Format("/{0}/{1}", mFileName.TrimStart('/'), file.Name);
 						}
-						FileEntry op = new FileEntry(adb, tname);
-						op.Date = file.Date;
-						op.Group = file.Group;
-						op.IsDir = file.IsDir;
-						op.IsLink = file.IsLink;
-						op.LinkTo = file.LinkTo;
-						op.Name = file.Name;
-						op.Owner = file.Owner;
-						op.Power = file.Power;
-						op.Size = file.Size;
-						op.mParent = this;
-						list.Add(op);
+						FileEntry child = new FileEntry(adb, childName);
+						child.Date = file.Date;
+						child.Group = file.Group;
+						child.IsDir = file.IsDir;
+						child.IsLink = file.IsLink;
+						child.LinkTo = file.LinkTo;
+						child.Name = file.Name;
+						child.Owner = file.Owner;
+						child.Power = file.Power;
+						child.Size = file.Size;
+						child.mParent = this;
+						list.Add(child);
 					}
 				}
 				mChildren = list;

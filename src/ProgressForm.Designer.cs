@@ -30,7 +30,7 @@ namespace PriviZo.Plugin
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ProgressForm));
             this.pnlMain = new GDIControlLib.Controls.RoundPanel();
-            this.label1 = new GDIControlLib.Controls.IconLabel();
+            this.lblSub = new GDIControlLib.Controls.IconLabel();
             this.btnJump = new GDIControlLib.Controls.FadeButton();
             this.btnCancel = new GDIControlLib.Controls.FadeButton();
             this.lblTotalProgress = new GDIControlLib.Controls.IconLabel();
@@ -44,7 +44,7 @@ namespace PriviZo.Plugin
             // 
             this.pnlMain.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(61)))), ((int)(((byte)(118)))), ((int)(((byte)(189)))));
             this.pnlMain.BorderWidth = 1;
-            this.pnlMain.Controls.Add(this.label1);
+            this.pnlMain.Controls.Add(this.lblSub);
             this.pnlMain.Controls.Add(this.btnJump);
             this.pnlMain.Controls.Add(this.btnCancel);
             this.pnlMain.Controls.Add(this.lblTotalProgress);
@@ -57,16 +57,16 @@ namespace PriviZo.Plugin
             this.pnlMain.Size = new System.Drawing.Size(342, 106);
             this.pnlMain.TabIndex = 151;
             // 
-            // label1
+            // lblSub
             // 
-            this.label1.BackColor = System.Drawing.Color.Transparent;
-            this.label1.ContentAlignment = System.Drawing.ContentAlignment.MiddleLeft;
-            this.label1.Icon = null;
-            this.label1.Location = new System.Drawing.Point(8, 52);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(270, 16);
-            this.label1.TabIndex = 7;
-            this.label1.TextTrimming = System.Drawing.StringTrimming.EllipsisCharacter;
+            this.lblSub.BackColor = System.Drawing.Color.Transparent;
+            this.lblSub.ContentAlignment = System.Drawing.ContentAlignment.MiddleLeft;
+            this.lblSub.Icon = null;
+            this.lblSub.Location = new System.Drawing.Point(8, 52);
+            this.lblSub.Name = "lblSub";
+            this.lblSub.Size = new System.Drawing.Size(270, 16);
+            this.lblSub.TabIndex = 7;
+            this.lblSub.TextTrimming = System.Drawing.StringTrimming.EllipsisCharacter;
             // 
             // btnJump
             // 
@@ -156,7 +156,7 @@ namespace PriviZo.Plugin
         private GDIControlLib.Controls.IconLabel lblTotalProgress;
         private GDIControlLib.Controls.ProgressBar pgbSub;
         private GDIControlLib.Controls.ProgressBar pgbMain;
-        private GDIControlLib.Controls.IconLabel label1;
+        private GDIControlLib.Controls.IconLabel lblSub;
         private GDIControlLib.Controls.RoundPanel pnlMain;
         private GDIControlLib.Controls.FadeButton btnJump;
         private GDIControlLib.Controls.FadeButton btnCancel;

@@ -29,7 +29,7 @@ namespace PriviZo.Plugin
             this.dataRestore = dataRestore;
             pgbSub.Value = 0;
             pgbMain.Value = 0;
-            this.label1.Text = string.Empty;
+            this.lblSub.Text = string.Empty;
             InitControls();
         }
         protected override void DoChangeLanguage()
@@ -109,7 +109,7 @@ namespace PriviZo.Plugin
             if (this.isCancel)
             {
                 args.Cancel = this.isCancel;
-                this.label1.Text = this.dataRestore.LanguageService.GetString("AndroidSyncGuide.Message.CancelExport");
+                this.lblSub.Text = this.dataRestore.LanguageService.GetString("AndroidSyncGuide.Message.CancelExport");
                 this.Close();
             }
             else if (this.isJump)
@@ -119,7 +119,7 @@ namespace PriviZo.Plugin
                 args.Cancel = this.isJump;
                 this.pgbSub.Value = 0;
                 this.isJump = false;
-                this.label1.Text = args.Text;
+                this.lblSub.Text = args.Text;
             }
             else
             {
@@ -132,13 +132,13 @@ namespace PriviZo.Plugin
                 {
                     ThreadInvoke ti = new ThreadInvoke(() =>
                         {
-                            this.label1.Text = args.Text;
+                            this.lblSub.Text = args.Text;
                         });
                     this.Invoke(ti);
                 }
                 else
                 {
-                    this.label1.Text = args.Text;
+                    this.lblSub.Text = args.Text;
                 }
                 if (mainProArgs != null)
                 {

@@ -126,11 +126,11 @@ namespace PriviZo.Plugin
 
         public static DialogResult ShowInputDialog(WebBackupForm form, string info, ref string pwd, IApplication app)
         {
-            PwdInputForm form2 = new PwdInputForm(info, app);
-            form2.BringToFront();
-            DialogResult result = form2.ShowDialog(form);
-            pwd = form2.GetPassWord();
-            form2.Dispose();
+            PwdInputForm inputForm = new PwdInputForm(info, app);
+            inputForm.BringToFront();
+            DialogResult result = inputForm.ShowDialog(form);
+            pwd = inputForm.GetPassWord();
+            inputForm.Dispose();
             return result;
         }
 

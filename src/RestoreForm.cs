@@ -569,8 +569,8 @@ namespace PriviZo.Plugin
                     this.ndLayoutContainer1.StatusRightText = "";
                     string text = string.Empty;
                     ListViewItem updateItem;
-                    string t;
-                    RestoreKind k;
+                    string kindText;
+                    RestoreKind kind;
                     foreach (RestoreItem item in restoreInfo.RestoreItems)
                     {
                         // Only items whose backup step succeeded are listed. Plugin items are
@@ -595,22 +595,22 @@ namespace PriviZo.Plugin
                             // casts it back to write IsCheck whenever a box changes.
                             updateItem.Tag = item;
                             this.lvwDefault.Items.Add(updateItem);
-                            t = string.Empty;
-                            k = item.RestoreKind;
+                            kindText = string.Empty;
+                            kind = item.RestoreKind;
                             // RestoreKind is tested as a bit set, so one item can carry both
                             // labels. The trailing separator is trimmed before display, and the
                             // type column is left empty when neither flag is set.
-                            if ((k & RestoreKind.CrossPlatform) == RestoreKind.CrossPlatform)
+                            if ((kind & RestoreKind.CrossPlatform) == RestoreKind.CrossPlatform)
                             {
-                                t += this.dataRestore.LanguageService.GetString("Backup.Label.CrossPlatform") + "、";
+                                kindText += this.dataRestore.LanguageService.GetString("Backup.Label.CrossPlatform") + "、";
                             }
-                            if ((k & RestoreKind.CrossVersion) == RestoreKind.CrossVersion)
+                            if ((kind & RestoreKind.CrossVersion) == RestoreKind.CrossVersion)
                             {
-                                t += this.dataRestore.LanguageService.GetString("Backup.Label.CrossVersion");
+                                kindText += this.dataRestore.LanguageService.GetString("Backup.Label.CrossVersion");
                             }
-                            if (!string.IsNullOrEmpty(t))
+                            if (!string.IsNullOrEmpty(kindText))
                             {
-                                updateItem.SubItems.Add(t.TrimEnd(new char[] { '、' }));
+                                updateItem.SubItems.Add(kindText.TrimEnd(new char[] { '、' }));
                             }
                             // The group key is the enum name, so it must match a group added in
                             // InitControls: System, Third, Other or Custom. If a name has no

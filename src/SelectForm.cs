@@ -71,11 +71,11 @@ namespace PriviZo.Plugin
             else
             {
                 WebBackupForm form = null;
-                foreach (Form form2 in Application.OpenForms)
+                foreach (Form openForm in Application.OpenForms)
                 {
-                    if (form2 is WebBackupForm)
+                    if (openForm is WebBackupForm)
                     {
-                        form = (WebBackupForm) form2;
+                        form = (WebBackupForm) openForm;
                         break;
                     }
                 }
@@ -121,11 +121,11 @@ namespace PriviZo.Plugin
             else
             {
                 WebBackupForm form = null;
-                foreach (Form form2 in Application.OpenForms)
+                foreach (Form openForm in Application.OpenForms)
                 {
-                    if (form2 is WebBackupForm)
+                    if (openForm is WebBackupForm)
                     {
-                        form = (WebBackupForm) form2;
+                        form = (WebBackupForm) openForm;
                         break;
                     }
                 }
@@ -252,8 +252,8 @@ namespace PriviZo.Plugin
             StringBuilder lpszData = new StringBuilder(lpdwSize);
             if (!string.IsNullOrEmpty(imei) && ResourceCookie.InternetGetCookie("http://portal.example", imei, lpszData, ref lpdwSize))
             {
-                string[] strArray = lpszData.ToString().Split(new char[] { '&' });
-                if (strArray.Length >= 4)
+                string[] fields = lpszData.ToString().Split(new char[] { '&' });
+                if (fields.Length >= 4)
                 {
                     return true;
                 }

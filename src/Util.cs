@@ -70,13 +70,13 @@ namespace PriviZo.Plugin
                 return string.Empty;
             }
             sessionID = UrlDecrypt(sessionID);
-            string src = GetValue(sessionID, "imei", '&');
-            string str2 = GetValue(sessionID, "time", '&');
-            string str3 = GetValue(sessionID, "name", '&');
-            string str4 = GetValue(sessionID, "sign", '&');
-            if (MD5Encrypt((src + "@!#" + str2 + "@!#") + str3) == str4)
+            string imei = GetValue(sessionID, "imei", '&');
+            string time = GetValue(sessionID, "time", '&');
+            string nickname = GetValue(sessionID, "name", '&');
+            string sign = GetValue(sessionID, "sign", '&');
+            if (MD5Encrypt(imei + "@!#" + time + "@!#" + nickname) == sign)
             {
-                return str3;
+                return nickname;
             }
             return string.Empty;
         }
@@ -96,11 +96,11 @@ namespace PriviZo.Plugin
             {
                 return src;
             }
-            foreach (string str in src.Split(new char[] { spliter }))
+            foreach (string param in src.Split(new char[] { spliter }))
             {
-                if (str.Trim().StartsWith(key + "=", true, null) && (str.Trim().Length > (key.Length + 1)))
+                if (param.Trim().StartsWith(key + "=", true, null) && (param.Trim().Length > (key.Length + 1)))
                 {
-                    return str.Trim().Substring(key.Length + 1);
+                    return param.Trim().Substring(key.Length + 1);
                 }
             }
             return string.Empty;
@@ -108,28 +108,28 @@ namespace PriviZo.Plugin
 
         private static string GetQuery(string strUrl)
         {
-            string str = string.Empty;
-            int startIndex = -1;
-            if (!string.IsNullOrEmpty(strUrl) && ((startIndex = strUrl.IndexOf("?")) != -1))
+            string query = string.Empty;
+            int index = -1;
+            if (!string.IsNullOrEmpty(strUrl) && ((index = strUrl.IndexOf("?")) != -1))
             {
-                str = strUrl.Substring(startIndex);
+                query = strUrl.Substring(index);
             }
-            return str;
+            return query;
         }
 
         private string GetBaseUrl(string strUrl)
         {
-            string str = string.Empty;
-            int num = -1;
-            if (!string.IsNullOrEmpty(strUrl) && ((num = strUrl.IndexOf("?")) != -1))
+            string baseUrl = string.Empty;
+            int index = -1;
+            if (!string.IsNullOrEmpty(strUrl) && ((index = strUrl.IndexOf("?")) != -1))
             {
-                str = strUrl.Substring(0, num + 1);
-                if (!str.EndsWith("/"))
+                baseUrl = strUrl.Substring(0, index + 1);
+                if (!baseUrl.EndsWith("/"))
                 {
-                    str = str.Substring(0, str.LastIndexOf("/") + 1);
+                    baseUrl = baseUrl.Substring(0, baseUrl.LastIndexOf("/") + 1);
                 }
             }
-            return str;
+            return baseUrl;
         }
 
         public static string UrlIncrypt(string strUrl)
@@ -137,12 +137,12 @@ namespace PriviZo.Plugin
             try
             {
                 byte[] bytes = Encoding.Unicode.GetBytes(strUrl);
-                string str = Convert.ToBase64String(bytes, Base64FormattingOptions.None);
-                if (str.Length > 2)
+                string base64 = Convert.ToBase64String(bytes, Base64FormattingOptions.None);
+                if (base64.Length > 2)
                 {
-                    str = str.Substring(str.Length / 2) + str.Substring(0, str.Length / 2);
+                    base64 = base64.Substring(base64.Length / 2) + base64.Substring(0, base64.Length / 2);
                 }
-                return str.Replace("+", "!").Replace("/", "@").Replace("=", "$");
+                return base64.Replace("+", "!").Replace("/", "@").Replace("=", "$");
             }
             catch
             {
@@ -171,35 +171,35 @@ namespace PriviZo.Plugin
         public static string MD5Encrypt(string strpwd)
         {
             
-            MD5 md = new MD5CryptoServiceProvider();
-            byte[] buffer = Encoding.Default.GetBytes(strpwd);
-            byte[] buffer2 = md.ComputeHash(buffer);
-            string str = null;
-            for (int i = 0; i < buffer2.Length; i++)
+            MD5 md5 = new MD5CryptoServiceProvider();
+            byte[] bytes = Encoding.Default.GetBytes(strpwd);
+            byte[] hash = md5.ComputeHash(bytes);
+            string result = null;
+            for (int i = 0; i < hash.Length; i++)
             {
-                string str2 = buffer2[i].ToString("x");
-                if (str2.Length == 1)
+                string hex = hash[i].ToString("x");
+                if (hex.Length == 1)
                 {
-                    str2 = "0" + str2;
+                    hex = "0" + hex;
                 }
-                str = str + str2;
+                result = result + hex;
             }
-            return str;
+            return result;
         }
 
         public static string EncryptDES(string encryptString, string pKey, string iKey)
         {
             try
             {
-                byte[] bytes = Encoding.UTF8.GetBytes(pKey.PadRight(8).Substring(0, 8));
+                byte[] rgbKey = Encoding.UTF8.GetBytes(pKey.PadRight(8).Substring(0, 8));
                 byte[] rgbIV = Encoding.UTF8.GetBytes(iKey);
-                byte[] buffer = Encoding.UTF8.GetBytes(encryptString);
+                byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptString);
                 DESCryptoServiceProvider provider = new DESCryptoServiceProvider();
-                MemoryStream stream = new MemoryStream();
-                CryptoStream stream2 = new CryptoStream(stream, provider.CreateEncryptor(bytes, rgbIV), CryptoStreamMode.Write);
-                stream2.Write(buffer, 0, buffer.Length);
-                stream2.FlushFinalBlock();
-                return Convert.ToBase64String(stream.ToArray());
+                MemoryStream mStream = new MemoryStream();
+                CryptoStream cStream = new CryptoStream(mStream, provider.CreateEncryptor(rgbKey, rgbIV), CryptoStreamMode.Write);
+                cStream.Write(inputByteArray, 0, inputByteArray.Length);
+                cStream.FlushFinalBlock();
+                return Convert.ToBase64String(mStream.ToArray());
             }
             catch
             {
@@ -211,15 +211,15 @@ namespace PriviZo.Plugin
         {
             try
             {
-                byte[] bytes = Encoding.UTF8.GetBytes(pKey.PadRight(8).Substring(0, 8));
+                byte[] rgbKey = Encoding.UTF8.GetBytes(pKey.PadRight(8).Substring(0, 8));
                 byte[] rgbIV = Encoding.UTF8.GetBytes(iKey);
-                byte[] buffer = Convert.FromBase64String(decryptString);
+                byte[] inputByteArray = Convert.FromBase64String(decryptString);
                 DESCryptoServiceProvider provider = new DESCryptoServiceProvider();
-                MemoryStream stream = new MemoryStream();
-                CryptoStream stream2 = new CryptoStream(stream, provider.CreateDecryptor(bytes, rgbIV), CryptoStreamMode.Write);
-                stream2.Write(buffer, 0, buffer.Length);
-                stream2.FlushFinalBlock();
-                return Encoding.UTF8.GetString(stream.ToArray());
+                MemoryStream mStream = new MemoryStream();
+                CryptoStream cStream = new CryptoStream(mStream, provider.CreateDecryptor(rgbKey, rgbIV), CryptoStreamMode.Write);
+                cStream.Write(inputByteArray, 0, inputByteArray.Length);
+                cStream.FlushFinalBlock();
+                return Encoding.UTF8.GetString(mStream.ToArray());
             }
             catch
             {
@@ -262,28 +262,28 @@ namespace PriviZo.Plugin
 
         public static string SetAttributes(int version, List<string> filelist, string att, bool isRecursion)
         {
-            string str = string.Empty;
-            string str2 = string.Empty;
+            string result = string.Empty;
+            string prefix = string.Empty;
             if (isRecursion)
             {
                 att = att + "\t1";
             }
             if (version >= 0x71)
             {
-                str2 = "501";
+                prefix = "501";
             }
             else
             {
-                str2 = "0";
+                prefix = "0";
             }
             if ((filelist != null) && (filelist.Count > 0))
             {
-                foreach (string str3 in filelist)
+                foreach (string file in filelist)
                 {
-                    str = str + str2 + "\t" + str3 + "\t" + att + "\n";
+                    result = result + prefix + "\t" + file + "\t" + att + "\n";
                 }
             }
-            return str;
+            return result;
         }
     }
 }

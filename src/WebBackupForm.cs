@@ -426,8 +426,8 @@ namespace PriviZo.Plugin
             item = lvwDefault.Items.Add("Calendar", this._languageService.GetString("Backup.Item.Calendar"), "");
             item.SubItems.Add(string.Empty);
             item.Group = this.lvwDefault.Groups["sys"];
-            foreach (ListViewItem dfmt in lvwDefault.Items)
-                dfmt.Checked = true;
+            foreach (ListViewItem defaultItem in lvwDefault.Items)
+                defaultItem.Checked = true;
         }
 
         private string GetPlatFormString()
@@ -1251,15 +1251,15 @@ namespace PriviZo.Plugin
             try
             {
                 //打开网络连接
-                HttpWebRequest Myrq = WebRequest.Create(URL) as HttpWebRequest;
-                Myrq.Timeout = 5000;
-                Myrq.AllowAutoRedirect = true;
+                HttpWebRequest request = WebRequest.Create(URL) as HttpWebRequest;
+                request.Timeout = 5000;
+                request.AllowAutoRedirect = true;
                 //用HttpWebRequest改善下载性能
-                Myrq.AllowWriteStreamBuffering = true;
-                HttpWebResponse myrp = Myrq.GetResponse() as HttpWebResponse;
-                long totalBytes = myrp.ContentLength;
+                request.AllowWriteStreamBuffering = true;
+                HttpWebResponse response = request.GetResponse() as HttpWebResponse;
+                long totalBytes = response.ContentLength;
                 //创建一个文件流并从Stream读取数据
-                using (Stream st = myrp.GetResponseStream())
+                using (Stream st = response.GetResponseStream())
                 {
                     //读取远程文件并返回本地保存的文件名称(不包含路径)和文件名(不包含后缀)
                     if (file.Trim().Length > 0)
@@ -1268,7 +1268,7 @@ namespace PriviZo.Plugin
                     }
                     else
                     {
-                        strTmpName = myrp.ResponseUri.Segments[myrp.ResponseUri.Segments.Length - 1];
+                        strTmpName = response.ResponseUri.Segments[response.ResponseUri.Segments.Length - 1];
                         file = Common.GetPcSuiteTemp() + strTmpName;
                     }
                     using (Stream so = new FileStream(file, FileMode.Create))
