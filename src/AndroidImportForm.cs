@@ -24,7 +24,7 @@ namespace PriviZo.Plugin
         private GDIControlLib.Controls.RoundPanel pnl_Step_1;
         private GDIControlLib.Controls.RoundPanel lblStatus;
         private System.Windows.Forms.Label lblMessage;
-        private System.Windows.Forms.PictureBox pic_iPhone1;
+        private System.Windows.Forms.PictureBox pic_Phone;
         private GDIControlLib.Controls.RoundPanel pnl_Step_2;
         private System.Windows.Forms.Label lblMain;
         private GDIControlLib.Controls.ProgressBar pgbMain;
@@ -66,7 +66,7 @@ namespace PriviZo.Plugin
             this.chkBackupToWeb = new System.Windows.Forms.CheckBox();
             this.lblStatus = new GDIControlLib.Controls.RoundPanel();
             this.lblMessage = new System.Windows.Forms.Label();
-            this.pic_iPhone1 = new System.Windows.Forms.PictureBox();
+            this.pic_Phone = new System.Windows.Forms.PictureBox();
             this.pnl_Step_2 = new GDIControlLib.Controls.RoundPanel();
             this.lblMain = new System.Windows.Forms.Label();
             this.pgbMain = new GDIControlLib.Controls.ProgressBar();
@@ -77,7 +77,7 @@ namespace PriviZo.Plugin
             this.nd_btn_Cancel = new GDIControlLib.Controls.FadeButton();
             this.btnNext = new GDIControlLib.Controls.FadeButton();
             this.pnl_Step_1.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.pic_iPhone1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pic_Phone)).BeginInit();
             this.pnl_Step_2.SuspendLayout();
             this.pnlMain.SuspendLayout();
             this.SuspendLayout();
@@ -88,7 +88,7 @@ namespace PriviZo.Plugin
             this.pnl_Step_1.Controls.Add(this.chkBackupToWeb);
             this.pnl_Step_1.Controls.Add(this.lblStatus);
             this.pnl_Step_1.Controls.Add(this.lblMessage);
-            this.pnl_Step_1.Controls.Add(this.pic_iPhone1);
+            this.pnl_Step_1.Controls.Add(this.pic_Phone);
             this.pnl_Step_1.Location = new System.Drawing.Point(19, 23);
             this.pnl_Step_1.Margin = new System.Windows.Forms.Padding(0);
             this.pnl_Step_1.Name = "pnl_Step_1";
@@ -134,14 +134,14 @@ namespace PriviZo.Plugin
             this.lblMessage.Text = "#请连接您的gphone";
             this.lblMessage.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
             // 
-            // pic_iPhone1
+            // pic_Phone
             // 
-            this.pic_iPhone1.Image = global::PriviZo.Plugin.Properties.Resources.connected;
-            this.pic_iPhone1.Location = new System.Drawing.Point(41, 85);
-            this.pic_iPhone1.Name = "pic_iPhone1";
-            this.pic_iPhone1.Size = new System.Drawing.Size(166, 248);
-            this.pic_iPhone1.TabIndex = 0;
-            this.pic_iPhone1.TabStop = false;
+            this.pic_Phone.Image = global::PriviZo.Plugin.Properties.Resources.connected;
+            this.pic_Phone.Location = new System.Drawing.Point(41, 85);
+            this.pic_Phone.Name = "pic_Phone";
+            this.pic_Phone.Size = new System.Drawing.Size(166, 248);
+            this.pic_Phone.TabIndex = 0;
+            this.pic_Phone.TabStop = false;
             // 
             // pnl_Step_2
             // 
@@ -269,10 +269,10 @@ namespace PriviZo.Plugin
             this.MinimumSize = new System.Drawing.Size(160, 115);
             this.Name = "AndroidImportForm";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.iPhoneImportForm_FormClosing);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.AndroidImportForm_FormClosing);
             this.pnl_Step_1.ResumeLayout(false);
             this.pnl_Step_1.PerformLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.pic_iPhone1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.pic_Phone)).EndInit();
             this.pnl_Step_2.ResumeLayout(false);
             this.pnlMain.ResumeLayout(false);
             this.ResumeLayout(false);
@@ -328,13 +328,13 @@ namespace PriviZo.Plugin
             {
                 this.lblMessage.Text = _languageService.GetString("DataTransport.Message.ConnectToAndroid");
                 this.lblStatus.Text = _languageService.GetString("AndroidSyncGuide.Message.Connected");
-                this.pic_iPhone1.Image = (Image)resource.GetResource("connected");
+                this.pic_Phone.Image = (Image)resource.GetResource("connected");
             }
             else
             {
                 this.lblMessage.Text = _languageService.GetString("AndroidSyncGuide.Message.PleaseConnectAndroid");
                 this.lblStatus.Text = _languageService.GetString("AndroidSyncGuide.Message.Disconnect");
-                this.pic_iPhone1.Image = (Image)resource.GetResource("disconnected");
+                this.pic_Phone.Image = (Image)resource.GetResource("disconnected");
                 this.btnNext.Enabled = false;
             }
             SwitchViewPanel();
@@ -366,7 +366,7 @@ namespace PriviZo.Plugin
             }
             return false;
         }
-        private void iPhoneImportForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
+        private void AndroidImportForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
             try
             {
@@ -437,7 +437,7 @@ namespace PriviZo.Plugin
             {
                 this.lblMessage.Text = _languageService.GetString("DataTransport.Message.ConnectToAndroid");
                 this.lblStatus.Text = _languageService.GetString("AndroidSyncGuide.Message.Connected");
-                this.pic_iPhone1.Image = (Image)resource.GetResource("connected");
+                this.pic_Phone.Image = (Image)resource.GetResource("connected");
                 this.btnNext.Enabled = true;
                 SwitchViewPanel();
             }
@@ -450,7 +450,7 @@ namespace PriviZo.Plugin
                 this.btnNext.Enabled = false;
                 this.lblMessage.Text = _languageService.GetString("AndroidSyncGuide.Message.PleaseConnectAndroid");
                 this.lblStatus.Text = _languageService.GetString("AndroidSyncGuide.Message.Disconnect");
-                this.pic_iPhone1.Image = (Image)resource.GetResource("disconnected");
+                this.pic_Phone.Image = (Image)resource.GetResource("disconnected");
             }
             // Any disconnect marks the import as cancelled, even for the same device, so a running
             // sync stops on its next progress callback.
@@ -490,7 +490,7 @@ namespace PriviZo.Plugin
             }
         }
 
-        private void iPhoneDisConnectedEvent(object sender, EventArgs args)
+        private void AndroidDisConnectedEvent(object sender, EventArgs args)
         {
             if (this.InvokeRequired)
             {

@@ -25,22 +25,22 @@ namespace PriviZo.Plugin
         /// </summary>
         private int _dayBefore = 7;
 
-        public BackupRemindForm(AndroidDataRestore dataDataRestore)
+        public BackupRemindForm(AndroidDataRestore dataRestore)
         {
             InitializeComponent();
-            this._dataDataRestore = dataDataRestore;
+            this._dataRestore = dataRestore;
             this.SetSkin();
             this.DoChangeLanguage();
             this.CreateFolder();
             this.ShowInTaskbar = false;
             // This handler runs on connection changes; it only acts when the phone is no longer
             // connected.
-            this._dataDataRestore.Android.Connect += Android_Connect;
+            this._dataRestore.Android.Connect += Android_Connect;
         }
 
         private void Android_Connect(object sender, EventArgs e)
         {
-            if (!this._dataDataRestore.Android.IsConnected)
+            if (!this._dataRestore.Android.IsConnected)
             {
                 // Losing the phone starts the slide-down, just as Ignore does.
                 this._toDisappear = true;
@@ -58,41 +58,41 @@ namespace PriviZo.Plugin
         protected override void DoChangeLanguage()
         {
             base.DoChangeLanguage();
-            this.btnBackup.Text = this._dataDataRestore.LanguageService.GetString("Backup.Remind.Backup");
-            this.btnCancel.Text = this._dataDataRestore.LanguageService.GetString("Backup.Remind.Discard");
-            this.chkNoRemind.Text = this._dataDataRestore.LanguageService.GetString("Backup.Remind.NoRemind");
+            this.btnBackup.Text = this._dataRestore.LanguageService.GetString("Backup.Remind.Backup");
+            this.btnCancel.Text = this._dataRestore.LanguageService.GetString("Backup.Remind.Discard");
+            this.chkNoRemind.Text = this._dataRestore.LanguageService.GetString("Backup.Remind.NoRemind");
             // A freshly built config has no backup time to report, so it gets the no-backup
             // message instead of the overdue one.
             if (this._newConfig)
             {
-                this.lblInfo.Text = this._dataDataRestore.LanguageService.GetString("Backup.Remind.NoBackup");
+                this.lblInfo.Text = this._dataRestore.LanguageService.GetString("Backup.Remind.NoBackup");
             }
             else
             {
-                this.lblInfo.Text = string.Format(this._dataDataRestore.LanguageService.GetString("Backup.Remind.OverTime"), this._dayBefore);
+                this.lblInfo.Text = string.Format(this._dataRestore.LanguageService.GetString("Backup.Remind.OverTime"), this._dayBefore);
             }
         }
 
         private void SetSkin()
         {
-            IResource resourcePath = this._dataDataRestore.ResourceImpl;
-            if (resourcePath != null)
+            IResource resource = this._dataRestore.ResourceImpl;
+            if (resource != null)
             {
-                base.SetSkin(resourcePath);
-                var backupIcon = resourcePath.GetIcon("icon_restore");
+                base.SetSkin(resource);
+                var backupIcon = resource.GetIcon("icon_restore");
                 //设置图标
                 if (backupIcon != null)
                 {
                     this.Icon = backupIcon;
                 }
                 //按钮换肤   
-                this.btnBackup.ImageMouseDown = resourcePath.GetResource<System.Drawing.Image>("btn_common_down");
-                this.btnBackup.ImageMouseHover = resourcePath.GetResource<System.Drawing.Image>("btn_common_hover");
-                this.btnBackup.ImageMouseLeave = resourcePath.GetResource<System.Drawing.Image>("btn_common_leave");
+                this.btnBackup.ImageMouseDown = resource.GetResource<System.Drawing.Image>("btn_common_down");
+                this.btnBackup.ImageMouseHover = resource.GetResource<System.Drawing.Image>("btn_common_hover");
+                this.btnBackup.ImageMouseLeave = resource.GetResource<System.Drawing.Image>("btn_common_leave");
 
-                this.btnCancel.ImageMouseDown = resourcePath.GetResource<System.Drawing.Image>("btn_common_down");
-                this.btnCancel.ImageMouseHover = resourcePath.GetResource<System.Drawing.Image>("btn_common_hover");
-                this.btnCancel.ImageMouseLeave = resourcePath.GetResource<System.Drawing.Image>("btn_common_leave");
+                this.btnCancel.ImageMouseDown = resource.GetResource<System.Drawing.Image>("btn_common_down");
+                this.btnCancel.ImageMouseHover = resource.GetResource<System.Drawing.Image>("btn_common_hover");
+                this.btnCancel.ImageMouseLeave = resource.GetResource<System.Drawing.Image>("btn_common_leave");
             }
         }
         #endregion
@@ -169,7 +169,7 @@ namespace PriviZo.Plugin
             xmlDoc.Save(this._configPath);
             this._toShow = true;
             this._newConfig = true;
-            this.lblInfo.Text = this._dataDataRestore.LanguageService.GetString("Backup.Remind.NoBackup");
+            this.lblInfo.Text = this._dataRestore.LanguageService.GetString("Backup.Remind.NoBackup");
         }
 
         #endregion
@@ -183,7 +183,7 @@ namespace PriviZo.Plugin
             // for Windows.
             string folderName = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal),
                 "91 Mobile\\Android\\Backup\\"
-                + Common.GetLegalWinName(_dataDataRestore.Android.Serial));
+                + Common.GetLegalWinName(_dataRestore.Android.Serial));
             if (!Directory.Exists(folderName))
             {
                 Directory.CreateDirectory(folderName);
@@ -268,16 +268,16 @@ namespace PriviZo.Plugin
         {
             this._hide = true;
             this._toDisappear = true;
-            if (this._dataDataRestore.Android.IsConnected)
+            if (this._dataRestore.Android.IsConnected)
             {
 
-                BackupForm frm = new BackupForm(this._dataDataRestore);
+                BackupForm frm = new BackupForm(this._dataRestore);
                 frm.Show();
             }
             else
             {
-                MessageBox.Show(string.Format(this._dataDataRestore.LanguageService.GetString("Common.Message.NotConnect"), "Android", "Android"),
-                    this._dataDataRestore.LanguageService.GetString("Common.Message.Info"),
+                MessageBox.Show(string.Format(this._dataRestore.LanguageService.GetString("Common.Message.NotConnect"), "Android", "Android"),
+                    this._dataRestore.LanguageService.GetString("Common.Message.Info"),
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             this._hide = false;
@@ -296,7 +296,7 @@ namespace PriviZo.Plugin
         {
             this.timer1.Stop();
             this.UpdateConfig();
-            this._dataDataRestore.Android.Connect -= Android_Connect;
+            this._dataRestore.Android.Connect -= Android_Connect;
             this.Dispose(true);
         }
 
@@ -311,7 +311,7 @@ namespace PriviZo.Plugin
             {
                 if (!this._newConfig)
                 {
-                    this.lblInfo.Text = string.Format(this._dataDataRestore.LanguageService.GetString("Backup.Remind.OverTime"), this._dayBefore);
+                    this.lblInfo.Text = string.Format(this._dataRestore.LanguageService.GetString("Backup.Remind.OverTime"), this._dayBefore);
                 }
                 // This time is the start of the 30-second auto-dismiss countdown in timer1_Tick.
                 this._shownTime = DateTime.Now;
@@ -342,7 +342,7 @@ namespace PriviZo.Plugin
         bool _toDisappear;
         bool _hide;
         bool _newConfig;
-        AndroidDataRestore _dataDataRestore;
+        AndroidDataRestore _dataRestore;
         #endregion
 
     }

@@ -897,7 +897,7 @@ lblInfo.Text = string.Format(this.dataRestore.LanguageService.GetString("Restore
                 {
                     return;
                 }
-                string fileName = this.ndTree.SelectedNode.Name;
+                string backupFolder = this.ndTree.SelectedNode.Name;
                 string message =string.Format(this.dataRestore.LanguageService.GetString("Photos.Message.IsDeleteBackup"),this.ndTree.SelectedNode.Text);
                 if (MessageBox.Show(message, this.dataRestore.LanguageService.GetString("Common.Message.Info"),
                     MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
@@ -908,17 +908,17 @@ lblInfo.Text = string.Format(this.dataRestore.LanguageService.GetString("Restore
                         // known backups, and it is deleted recursively with all its contents. The
                         // list entry is then removed and saved. If the delete throws, nothing
                         // after it runs, and the node and list entry stay as they were.
-                        if (this.manager.BackupInfo.Contains(fileName))
+                        if (this.manager.BackupInfo.Contains(backupFolder))
                         {
-                            if (Directory.Exists(fileName))
+                            if (Directory.Exists(backupFolder))
                             {
-                                Directory.Delete(fileName, true);
+                                Directory.Delete(backupFolder, true);
                             }
                             // The current restore info is cleared before the node goes away, so a
                             // later restore cannot act on a folder that has been deleted.
                             this.manager.CurrentRestoreInfo = null;
                             this.lvwDefault.Items.Clear();
-                            this.manager.BackupInfo.Remove(fileName);
+                            this.manager.BackupInfo.Remove(backupFolder);
                             this.manager.SaveBackInfo();
                             parent.ChildNodes.Remove(node);
                             if (parent.ChildNodes.Count > 0)

@@ -22,15 +22,15 @@ namespace PriviZo.Plugin
         private ILanguageService mLanguageService;
         private const string WebBackup = "WebBackup";
         private const string WebRestore = "WebRestore";
-        private AndroidDataRestore webBackup;
+        private AndroidDataRestore dataRestore;
         private RoundPanel pnlMain;
 
-        public SelectForm(IApplication application, AndroidDataRestore webBackup)
+        public SelectForm(IApplication application, AndroidDataRestore dataRestore)
         {
             this.application = application;
             this.adb = application.GetService<IDeviceService>().CurrentDevice as AndroidInterface;
             this.mLanguageService = application.GetService<ILanguageService>();
-            this.webBackup = webBackup;
+            this.dataRestore = dataRestore;
             if (this.adb != null)
             {
                 this.adb.Connect += new EventHandler(this.adb_Connect);
@@ -81,7 +81,7 @@ namespace PriviZo.Plugin
                 }
                 if (form == null)
                 {
-                    form = new WebBackupForm(this.application, this.webBackup);
+                    form = new WebBackupForm(this.application, this.dataRestore);
                     if (!form.resService.ExistCanBackup(this.adb.IMEI))
                     {
                         MessageBox.Show(this.mLanguageService.GetString("WebBackup.Message.SpaceFull"), this.mLanguageService.GetString("Common.Message.Info"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -98,7 +98,7 @@ namespace PriviZo.Plugin
                 else
                 {
                     form.Close();
-                    form = new WebBackupForm(this.application, this.webBackup);
+                    form = new WebBackupForm(this.application, this.dataRestore);
                     if (!form.resService.ExistCanBackup(this.adb.IMEI))
                     {
                         MessageBox.Show(this.mLanguageService.GetString("WebBackup.Message.SpaceFull"), this.mLanguageService.GetString("Common.Message.Info"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -131,7 +131,7 @@ namespace PriviZo.Plugin
                 }
                 if (form == null)
                 {
-                    form = new WebBackupForm(this.application, this.webBackup);
+                    form = new WebBackupForm(this.application, this.dataRestore);
                     form.isShowWebPage = true;
                     form.isBackup = false;
                     form.Show();
@@ -144,7 +144,7 @@ namespace PriviZo.Plugin
                 else
                 {
                     form.Close();
-                    form = new WebBackupForm(this.application, this.webBackup);
+                    form = new WebBackupForm(this.application, this.dataRestore);
                     form.isShowWebPage = true;
                     form.isBackup = false;
                     form.Show();

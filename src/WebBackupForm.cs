@@ -27,7 +27,7 @@ namespace PriviZo.Plugin
         private ILanguageService _languageService = null;
         private IPluginService pluginService = null;
         private AndroidInterface adb = null;
-        private AndroidDataRestore dataWebBackup = null;
+        private AndroidDataRestore dataRestore = null;
         private DataTable packageInfo = new DataTable("packageinfo");
         private List<string> BackupInfo = new List<string>();
         private WebBackupManager manager = null;
@@ -41,19 +41,19 @@ namespace PriviZo.Plugin
         private WebProgressForm frmWebProgress = null;
         internal PriviZo.Plugin.webBackup.ResBackupService resService = new PriviZo.Plugin.webBackup.ResBackupService();
 
-        public WebBackupForm(IApplication application, AndroidDataRestore dataWebBackup)
+        public WebBackupForm(IApplication application, AndroidDataRestore dataRestore)
         {
             InitializeComponent();
             this.application = application;
             this.adb = application.GetService<IDeviceService>().CurrentDevice as AndroidInterface;
             this._languageService = application.GetService<ILanguageService>();
             this.pluginService = application.GetService<IPluginService>();
-            this.dataWebBackup = dataWebBackup;
+            this.dataRestore = dataRestore;
             this.manager = new WebBackupManager(tmpFolder);
             this.adb.Connect -= new EventHandler(ConnectedEvent);
             this.adb.Connect += new EventHandler(ConnectedEvent);
             this.adb.Initialize();
-            this.frmWebProgress = new WebProgressForm(dataWebBackup);
+            this.frmWebProgress = new WebProgressForm(dataRestore);
             this.isCancel = false;
             this.InitControl();
         }
@@ -604,7 +604,7 @@ namespace PriviZo.Plugin
                 List<IRestore> restores = new List<IRestore>();
                 foreach (IPlugin plugin in plugins)
                 {
-                    if (plugin is PluginBase && (plugin as PluginBase).SupportPlatform(this.dataWebBackup.Android.Platform))
+                    if (plugin is PluginBase && (plugin as PluginBase).SupportPlatform(this.dataRestore.Android.Platform))
                     {
                         IRestore restore = plugin as IRestore;
                         if (restore != null)
@@ -614,7 +614,7 @@ namespace PriviZo.Plugin
                     }
                 }
 
-                RestoreInfo restoreInfo = new RestoreInfo(this.dataWebBackup.Android.Serial, this.dataWebBackup.Android.DeviceName, this.dataWebBackup.Android.Version, System.DateTime.Now, tmpFolder);
+                RestoreInfo restoreInfo = new RestoreInfo(this.dataRestore.Android.Serial, this.dataRestore.Android.DeviceName, this.dataRestore.Android.Version, System.DateTime.Now, tmpFolder);
 
                 Dictionary<string, IRestore> itemRests = new Dictionary<string, IRestore>();
 
@@ -730,8 +730,8 @@ namespace PriviZo.Plugin
                         string filePath = Path.GetDirectoryName(item);
                         string fileName = Path.GetFileNameWithoutExtension(item);
                         string password = txtPwd.Text.Trim();
-                        string fileRar = filePath.TrimEnd('\\') + "\\" + fileName + ".zip";
-                        UnZipHelper.PackFiles(fileRar, item, password);
+                        string fileZip = filePath.TrimEnd('\\') + "\\" + fileName + ".zip";
+                        UnZipHelper.PackFiles(fileZip, item, password);
                         Directory.Delete(item, true);
                         iProgress++;
                         Application.DoEvents();
@@ -793,7 +793,7 @@ namespace PriviZo.Plugin
             }
             return fileName;
         }
-        private void CreateXML(string fileXML, string fileRar, string itemFolder)
+        private void CreateXML(string fileXML, string fileZip, string itemFolder)
         {
             DataTable table = new DataTable("backupinfo");
             table.Columns.Add("device", typeof(System.String));
@@ -813,7 +813,7 @@ namespace PriviZo.Plugin
             row["version"] = this.adb.Version;
             row["date"] = DateTime.Now;
             row["description"] = this.txtMemo.Text.TrimEnd();
-            row["size"] = File.Exists(fileRar) ? new FileInfo(fileRar).Length : 0; ;
+            row["size"] = File.Exists(fileZip) ? new FileInfo(fileZip).Length : 0; ;
             row["token"] = token;
             row["user"] = EncryptDES(txtPwd.Text.Trim(), keyArray[token], keyArray[token]);
             row["itemcount"] = Directory.Exists(itemFolder) ? Directory.GetFiles(itemFolder).Length : 0;
@@ -1202,8 +1202,8 @@ namespace PriviZo.Plugin
                     long size = Util.GetValue<Int64>(backupInfoTable.Rows[0]["size"], 0);
                     string downloadFile = this.GetPcFilePath(downloadUrl);
                     
-                    string downloadUrlOfQQPhoneBook = this.GetDownloadUrl(baseUrl, downloadUrl);
-                    bool downloadResult = this.DownloadZip(downloadUrlOfQQPhoneBook, downloadFile);
+                    string downloadZipUrl = this.GetDownloadUrl(baseUrl, downloadUrl);
+                    bool downloadResult = this.DownloadZip(downloadZipUrl, downloadFile);
                     if (downloadResult)
                         this.UnzipDownloadFiles(downloadFile);
                     this.frmWebProgress.pgbMain.Value = 100;
