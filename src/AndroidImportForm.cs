@@ -418,9 +418,6 @@ namespace PriviZo.Plugin
 
         public static DialogResult ShowDialog(IApplication iapplication, string tmpFolder, bool checkSameDevice)
         {
-
-            AppDomainSetup setup = new AppDomainSetup();
-            setup.PrivateBinPath = "Dlls";
             AndroidImportForm form = new AndroidImportForm(iapplication, tmpFolder, checkSameDevice);
 
 
@@ -614,8 +611,8 @@ namespace PriviZo.Plugin
                         {
                             // TrimStart strips any leading run of the characters 'I','t','e','m'
                             // rather than the literal prefix, so a folder named "Itemmodem"
-                            // becomes "odem"; the same rule must hold at line 594 so both passes
-                            // agree on names.
+                            // becomes "odem"; the same rule must hold in the second pass below so
+                            // both passes agree on names.
                             newFolder = Path.GetDirectoryName(folder) + "\\" + Path.GetFileName(folder).TrimStart("Item".ToCharArray());
                             Directory.Move(folder, newFolder);
                         }

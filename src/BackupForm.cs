@@ -327,10 +327,8 @@ namespace PriviZo.Plugin
         {
             if (!string.IsNullOrEmpty(path))  //路径转换为备份详细信息
             {
-                string fileName;
                 string[] names = path.Split('/');
-                int lastIndex = names.Length - 1;
-                fileName = names[lastIndex];
+                string fileName = names[names.Length - 1];
                 ItemDetail detail = new ItemDetail(item, fileName, path);
                 item.ItemDetails.Add(detail);
             }

@@ -253,10 +253,9 @@ namespace PriviZo.Plugin
                 else
                 {
                     //当前窗口显示一定时间后，将自动退出
-                    var time = DateTime.Now;
-                    var disappearTime = time.Subtract(this._shownTime);
+                    var shownFor = DateTime.Now.Subtract(this._shownTime);
                     // Once fully raised, the popup dismisses itself 30 seconds after it was shown.
-                    if (disappearTime.TotalSeconds >= 30)
+                    if (shownFor.TotalSeconds >= 30)
                     {
                         this._toDisappear = true;
                     }

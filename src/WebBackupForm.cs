@@ -294,16 +294,13 @@ namespace PriviZo.Plugin
                 {
                     /*创建备份*/
                     case "create":
-                        if (true)
                         {
-                            string url = GetValue(query, "url", '&');
                             DoCreate();
                             handle = true;
                         }
                         break;
                     /*一键恢复*/
                     case "restore":
-                        if (true)
                         {
                             if (MessageBox.Show(_languageService.GetString("WebBackup.Message.IsRestore"), _languageService.GetString("Common.Message.Info"), MessageBoxButtons.OKCancel, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Cancel)
                             {
@@ -316,7 +313,6 @@ namespace PriviZo.Plugin
                         }
                         break;
                     case "restoreItem":
-                        if (true)
                         {
                             if (MessageBox.Show(_languageService.GetString("WebBackup.Message.IsRestore"), _languageService.GetString("Common.Message.Info"), MessageBoxButtons.OKCancel, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1) == DialogResult.Cancel)
                             {
@@ -583,8 +579,6 @@ namespace PriviZo.Plugin
             isCancel = false;
             if (lvwDefault.CheckedItems.Count > 0 || lvwDefault.Items.Count > 0)
             {
-                int selectedItemCount = lvwDefault.CheckedItems.Count;
-                int allItemCount = lvwDefault.Items.Count;
                 frmWebProgress.lblTotalProgress.Text = string.Format(this._languageService.GetString("AndroidSyncGuide.Message.ExportMainProgress"), 0, lvwDefault.CheckedItems.Count + lvwDefault.Items.Count);
                 Application.DoEvents();
 
@@ -719,10 +713,6 @@ namespace PriviZo.Plugin
         {
             try
             {
-                string message = _languageService.GetString("WebBackup.Message.DoZip");
-                int iProgress = 0;
-                int iMax = Directory.GetDirectories(backupFolder).Length;
-
                 foreach (string item in Directory.GetDirectories(backupFolder))
                 {
                     try
@@ -733,7 +723,6 @@ namespace PriviZo.Plugin
                         string fileZip = filePath.TrimEnd('\\') + "\\" + fileName + ".zip";
                         UnZipHelper.PackFiles(fileZip, item, password);
                         Directory.Delete(item, true);
-                        iProgress++;
                         Application.DoEvents();
                     }
                     catch
@@ -807,13 +796,12 @@ namespace PriviZo.Plugin
             table.Columns.Add("itemcount", typeof(System.Int32));
             DataRow row = table.NewRow();
             int token = Token();
-            row = table.NewRow();
             row["device"] = "android";
             row["serial"] = this.adb.Serial;
             row["version"] = this.adb.Version;
             row["date"] = DateTime.Now;
             row["description"] = this.txtMemo.Text.TrimEnd();
-            row["size"] = File.Exists(fileZip) ? new FileInfo(fileZip).Length : 0; ;
+            row["size"] = File.Exists(fileZip) ? new FileInfo(fileZip).Length : 0;
             row["token"] = token;
             row["user"] = EncryptDES(txtPwd.Text.Trim(), keyArray[token], keyArray[token]);
             row["itemcount"] = Directory.Exists(itemFolder) ? Directory.GetFiles(itemFolder).Length : 0;
@@ -966,7 +954,6 @@ namespace PriviZo.Plugin
             string content = sr.ReadToEnd();
             sr.Close();
             fileStream.Close();
-            webRequest = null;
             pea.Step = pea.Total;
             if (!string.IsNullOrEmpty(formatText)) pea.Text = string.Format(formatText, FormatFileSize(pea.Total), FormatFileSize(pea.Total));
             return content;
@@ -1020,8 +1007,7 @@ namespace PriviZo.Plugin
                     strUrl = strUrl.Substring(strUrl.Length / 2) + strUrl.Substring(0, strUrl.Length / 2);
                 }
                 byte[] outputb = Convert.FromBase64String(strUrl);
-                string decryString = System.Text.Encoding.Unicode.GetString(outputb);
-                return decryString;
+                return System.Text.Encoding.Unicode.GetString(outputb);
             }
             catch
             {
@@ -1046,13 +1032,11 @@ namespace PriviZo.Plugin
                 return src;
             }
             string[] parames = src.Split(spliter);
-            string ret;
             foreach (string param in parames)
             {
                 if (param.Trim().StartsWith(key + "=", true, null) && param.Trim().Length > key.Length + 1)
                 {
-                    ret = param.Trim().Substring(key.Length + 1);
-                    return ret;
+                    return param.Trim().Substring(key.Length + 1);
                 }
             }
             return string.Empty;
@@ -1167,8 +1151,8 @@ namespace PriviZo.Plugin
                         int canCrossRestore = 0;
                         foreach (DataRow item in backupItemInfoTable.Rows)
                         {
-                            if (Convert.ToBoolean(Convert.ToInt32(
-                                Util.GetValue<Int32>(item["CrossPhone"], (int)0))))
+                            if (Convert.ToBoolean(
+                                Util.GetValue<Int32>(item["CrossPhone"], 0)))
                             {
                                 canCrossRestore++;
                             }
@@ -1232,9 +1216,7 @@ namespace PriviZo.Plugin
             string sign = this.GetSign(this.GetUserNameFromSessionID(sessionid), encryptKey);
             //将文件url中的问号和等号替换掉.
             string newUrl = downloadUrl.Replace("%3f", "?").Replace("%3d", "=");
-            string ret = baseUrl + newUrl + "&sessionid=" + sessionid + "&sign=" + sign;
-            newUrl = ret;
-            return ret;
+            return baseUrl + newUrl + "&sessionid=" + sessionid + "&sign=" + sign;
         }
 
         private string GetPcFilePath(string downloadUrl)
@@ -1275,13 +1257,13 @@ namespace PriviZo.Plugin
                     {
                         long totalDownloadedByte = 0;
                         byte[] by = new byte[1024 * 5 + 1];
-                        int osize = st.Read(by, 0, (int)by.Length);
+                        int osize = st.Read(by, 0, by.Length);
                         while (osize > 0)
                         {
                             totalDownloadedByte = osize + totalDownloadedByte;
                             Application.DoEvents();
                             so.Write(by, 0, osize);
-                            osize = st.Read(by, 0, Convert.ToInt32((by.Length)));
+                            osize = st.Read(by, 0, by.Length);
                             Application.DoEvents();
                         }
                         if (totalDownloadedByte < totalBytes)
