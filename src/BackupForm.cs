@@ -21,7 +21,7 @@ namespace PriviZo.Plugin
         private Label lblCommBackup;
         private Label lblCustomBackup;
         private PriviZo.Plugin.GDIControlLib.Controls.RoundPanel pnlMain;
-        private PriviZo.Plugin.GDIControlLib.Controls.RoundPanel pnlCustomer;
+        private PriviZo.Plugin.GDIControlLib.Controls.RoundPanel pnlCustom;
         private PriviZo.Plugin.GDIControlLib.Controls.RoundPanel pnlComm;
         private PriviZo.Plugin.GDIControlLib.Controls.SkinTextBox txtMemo;
         private Label lblMemo;
@@ -255,7 +255,7 @@ namespace PriviZo.Plugin
                 {
                     // Buttons are disabled while Execute runs and restored in finally, so a
                     // throwing backup does not leave the form locked.
-                    SetControlVisible(false);
+                    SetControlEnabled(false);
                     // The memo is copied onto the RestoreInfo before Execute, so the text typed at
                     // click time is what gets used.
                     this.currentRestore.Memo = this.txtMemo.Text;
@@ -263,7 +263,7 @@ namespace PriviZo.Plugin
                 }
                 finally
                 {
-                    SetControlVisible(true);
+                    SetControlEnabled(true);
                 }
             }
             else
@@ -273,12 +273,12 @@ namespace PriviZo.Plugin
             }
         }
 
-        private void SetControlVisible(bool visible)
+        private void SetControlEnabled(bool enabled)
         {
-            btnAdd.Enabled = visible;
-            btnDel.Enabled = visible;
-            btn_exit.Enabled = visible;
-            btn_Ok.Enabled = visible;
+            btnAdd.Enabled = enabled;
+            btnDel.Enabled = enabled;
+            btn_exit.Enabled = enabled;
+            btn_Ok.Enabled = enabled;
         }
 
         private void btnAdd_Click(object sender, EventArgs e)
@@ -390,7 +390,7 @@ namespace PriviZo.Plugin
             this.btnSelectInv = new PriviZo.Plugin.GDIControlLib.Controls.FadeButton();
             this.btnSelectNo = new PriviZo.Plugin.GDIControlLib.Controls.FadeButton();
             this.btnSelectAll = new PriviZo.Plugin.GDIControlLib.Controls.FadeButton();
-            this.pnlCustomer = new PriviZo.Plugin.GDIControlLib.Controls.RoundPanel();
+            this.pnlCustom = new PriviZo.Plugin.GDIControlLib.Controls.RoundPanel();
             this.pnlActive = new PriviZo.Plugin.GDIControlLib.Controls.RoundPanel();
             this.btnDel = new PriviZo.Plugin.GDIControlLib.Controls.FadeButton();
             this.btnAdd = new PriviZo.Plugin.GDIControlLib.Controls.FadeButton();
@@ -401,7 +401,7 @@ namespace PriviZo.Plugin
             this.pnlMain.SuspendLayout();
             this.pnlComm.SuspendLayout();
             this.pnlSelect.SuspendLayout();
-            this.pnlCustomer.SuspendLayout();
+            this.pnlCustom.SuspendLayout();
             this.pnlActive.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -431,7 +431,7 @@ namespace PriviZo.Plugin
             this.pnlMain.BorderWidth = 1;
             this.pnlMain.Controls.Add(this.txtMemo);
             this.pnlMain.Controls.Add(this.pnlComm);
-            this.pnlMain.Controls.Add(this.pnlCustomer);
+            this.pnlMain.Controls.Add(this.pnlCustom);
             this.pnlMain.Controls.Add(this.lblCustomBackup);
             this.pnlMain.Controls.Add(this.lblMemo);
             this.pnlMain.Controls.Add(this.lblCommBackup);
@@ -531,16 +531,16 @@ namespace PriviZo.Plugin
             this.btnSelectAll.UseVisualStyleBackColor = false;
             this.btnSelectAll.Click += new System.EventHandler(this.btnSelectAll_Click);
             // 
-            // pnlCustomer
+            // pnlCustom
             // 
-            this.pnlCustomer.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-            this.pnlCustomer.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            this.pnlCustomer.Controls.Add(this.pnlActive);
-            this.pnlCustomer.Controls.Add(this.lvwCustom);
-            this.pnlCustomer.Location = new System.Drawing.Point(441, 31);
-            this.pnlCustomer.Name = "pnlCustomer";
-            this.pnlCustomer.Size = new System.Drawing.Size(331, 380);
-            this.pnlCustomer.TabIndex = 1;
+            this.pnlCustom.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this.pnlCustom.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            this.pnlCustom.Controls.Add(this.pnlActive);
+            this.pnlCustom.Controls.Add(this.lvwCustom);
+            this.pnlCustom.Location = new System.Drawing.Point(441, 31);
+            this.pnlCustom.Name = "pnlCustom";
+            this.pnlCustom.Size = new System.Drawing.Size(331, 380);
+            this.pnlCustom.TabIndex = 1;
             // 
             // pnlActive
             // 
@@ -636,7 +636,7 @@ namespace PriviZo.Plugin
             this.pnlMain.PerformLayout();
             this.pnlComm.ResumeLayout(false);
             this.pnlSelect.ResumeLayout(false);
-            this.pnlCustomer.ResumeLayout(false);
+            this.pnlCustom.ResumeLayout(false);
             this.pnlActive.ResumeLayout(false);
             this.ResumeLayout(false);
 

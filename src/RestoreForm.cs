@@ -523,7 +523,7 @@ namespace PriviZo.Plugin
                 // buttons back on in every case, including when Execute throws.
                 if (this.lvwDefault.CheckedItems.Count > 0)
                 {
-                    SetControlVisible(false);
+                    SetControlEnabled(false);
                     this.manager.Execute();
                 }
                 else
@@ -536,7 +536,7 @@ namespace PriviZo.Plugin
             }
             finally
             {
-                SetControlVisible(true);
+                SetControlEnabled(true);
             }
         }
 
@@ -544,13 +544,13 @@ namespace PriviZo.Plugin
         /// Only the action buttons are toggled. The tree, the list and the selection buttons stay
         /// usable.
         /// </summary>
-        private void SetControlVisible(bool visible)
+        private void SetControlEnabled(bool enabled)
         {
-            btnAdd.Enabled = visible;
-            btnDelete.Enabled = visible;
-            btnSaveMemo.Enabled = visible;
-            btn_exit.Enabled = visible;
-            btn_Ok.Enabled = visible;
+            btnAdd.Enabled = enabled;
+            btnDelete.Enabled = enabled;
+            btnSaveMemo.Enabled = enabled;
+            btn_exit.Enabled = enabled;
+            btn_Ok.Enabled = enabled;
         }
         
 		private void ndTree_SelectedIndexChanged(object sender, GDIControlLib.Controls.GDITreeView_SelectedIndexChanged_EventArgs e)

@@ -1241,7 +1241,7 @@ namespace PriviZo.Plugin
                 HttpWebResponse response = request.GetResponse() as HttpWebResponse;
                 long totalBytes = response.ContentLength;
                 //创建一个文件流并从Stream读取数据
-                using (Stream st = response.GetResponseStream())
+                using (Stream responseStream = response.GetResponseStream())
                 {
                     //读取远程文件并返回本地保存的文件名称(不包含路径)和文件名(不包含后缀)
                     if (file.Trim().Length > 0)
@@ -1253,17 +1253,17 @@ namespace PriviZo.Plugin
                         strTmpName = response.ResponseUri.Segments[response.ResponseUri.Segments.Length - 1];
                         file = Common.GetPcSuiteTemp() + strTmpName;
                     }
-                    using (Stream so = new FileStream(file, FileMode.Create))
+                    using (Stream fileStream = new FileStream(file, FileMode.Create))
                     {
                         long totalDownloadedByte = 0;
-                        byte[] by = new byte[1024 * 5 + 1];
-                        int osize = st.Read(by, 0, by.Length);
-                        while (osize > 0)
+                        byte[] buffer = new byte[1024 * 5 + 1];
+                        int readSize = responseStream.Read(buffer, 0, buffer.Length);
+                        while (readSize > 0)
                         {
-                            totalDownloadedByte = osize + totalDownloadedByte;
+                            totalDownloadedByte = readSize + totalDownloadedByte;
                             Application.DoEvents();
-                            so.Write(by, 0, osize);
-                            osize = st.Read(by, 0, by.Length);
+                            fileStream.Write(buffer, 0, readSize);
+                            readSize = responseStream.Read(buffer, 0, buffer.Length);
                             Application.DoEvents();
                         }
                         if (totalDownloadedByte < totalBytes)
